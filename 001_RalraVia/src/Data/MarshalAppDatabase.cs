@@ -1,5 +1,5 @@
 using RalraVia.Models;
-using RalraVia.Models.MarshalAppTables;
+using static RalraVia.Models.MarshalAppTables;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

@@ -1,5 +1,4 @@
 using RalraVia.Models;
-using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
 using MvvmHelpers;
 using Prism.Commands;

@@ -1,5 +1,4 @@
 using RalraVia.Services;
-using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
 using Plugin.ImageEdit;
 using Prism.Navigation;

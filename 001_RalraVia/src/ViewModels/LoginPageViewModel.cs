@@ -1,5 +1,4 @@
 using System;
-using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
 using Prism.Commands;
 using Prism.Navigation;
@@ -11,7 +10,7 @@ using RalraVia.Services;
 using Xamarin.Forms;
 using Newtonsoft.Json;
 using System.Net.Http;
-using RalraVia.Models.MarshalAppTables;
+using static RalraVia.Models.MarshalAppTables;
 
 namespace RalraVia.ViewModels
 {

@@ -1,5 +1,4 @@
-using RalraVia.Models.MarshalAppTables;
-using Microsoft.AppCenter.Analytics;
+using static RalraVia.Models.MarshalAppTables;
 using Microsoft.AppCenter.Crashes;
 using Prism.Commands;
 using Prism.Mvvm;

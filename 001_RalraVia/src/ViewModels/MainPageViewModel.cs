@@ -12,7 +12,7 @@ using System.Timers;
 using Xamarin.Forms;
 using System.Collections.Specialized;
 using System.Windows.Input;
-using RalraVia.Models.MarshalAppTables;
+using static RalraVia.Models.MarshalAppTables;
 using RalraVia.Events;
 using Prism.Events;
 using Plugin.ImageEdit;
@@ -385,7 +385,7 @@ namespace RalraVia.ViewModels
                     }
                     // The senior check is not null-checked. A null result throws, and the catch
                     // below then skips everything after it.
-                    ClsRangeDTO range = await _restService.CheckIfMarshalIsSenior(Application.Current.Properties["CPR"].ToString());
+                    ClsStatus range = await _restService.CheckIfMarshalIsSenior(Application.Current.Properties["CPR"].ToString());
                     if(range.Status=="Is Senior")
                     {
                         IsSenior = true;

@@ -119,7 +119,7 @@ namespace RalraVia.ViewModels
                 Profile = new Models.ClsMarshalProfile();
                 // Unlike the home page, this reads the CPR property without a null check, so it
                 // needs a signed-in marshal.
-                Models.ClsRangeDTO range = await _restService.CheckIfMarshalIsSenior(Application.Current.Properties["CPR"].ToString());
+                Models.ClsStatus range = await _restService.CheckIfMarshalIsSenior(Application.Current.Properties["CPR"].ToString());
                 if (range.Status == "Is Senior")
                 {
                     IsSenior = true;

@@ -1,4 +1,4 @@
-using RalraVia.Models.MarshalAppTables;
+using static RalraVia.Models.MarshalAppTables;
 using RalraVia.Services;
 using Microsoft.AppCenter.Crashes;
 using MvvmHelpers;
@@ -95,7 +95,7 @@ namespace RalraVia.ViewModels
                        // page has not loaded a profile this session.
                        ProfileImage= App.MarshalPhotoUrl;
 
-                    Models.ClsRangeDTO range = await _restService.CheckIfMarshalIsSenior(Application.Current.Properties["CPR"].ToString());
+                    Models.ClsStatus range = await _restService.CheckIfMarshalIsSenior(Application.Current.Properties["CPR"].ToString());
                     if (range.Status == "Is Senior")
                     {
                         IsSenior = true;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using RalraVia.Models;
-using RalraVia.Models.MarshalAppTables;
+using static RalraVia.Models.MarshalAppTables;
 using RalraVia.Services;
 using Prism.Navigation;
 using Prism.Services;
@@ -12,7 +12,6 @@ using Xamarin.Forms;
 using Xamarin.Essentials;
 using Plugin.ImageEdit;
 using Prism.Commands;
-using Prism.Modularity;
 using Prism.Plugin.Popups;
 using MvvmHelpers;
 

@@ -1,8 +1,7 @@
 namespace RalraVia.ViewModels
 {
-    using RalraVia.Core;
     using RalraVia.Models;
-    using RalraVia.Models.MarshalAppTables;
+    using static RalraVia.Models.MarshalAppTables;
     using RalraVia.Services;
     using RalraVia.Views;
     using MvvmHelpers;
@@ -149,7 +148,7 @@ namespace RalraVia.ViewModels
                 {
                     IsBusy = true;
                     ProfileImage = App.MarshalPhotoUrl;
-                    ClsIsMarshalSenior isMarshalSenior = await _restService.CheckIfMarshalIsSenior(Application.Current.Properties["CPR"].ToString());
+                    ClsStatus isMarshalSenior = await _restService.CheckIfMarshalIsSenior(Application.Current.Properties["CPR"].ToString());
                     // Only the exact status string "Is Senior" grants senior rights; any other
                     // value, including a different case, means not senior.
                     if (isMarshalSenior.Status == "Is Senior")

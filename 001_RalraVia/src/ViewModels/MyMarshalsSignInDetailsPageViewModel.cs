@@ -1,6 +1,5 @@
 namespace RalraVia.ViewModels
 {
-    using RalraVia.Core;
     using RalraVia.Models;
     using RalraVia.Services;
     using MvvmHelpers;

@@ -8,7 +8,7 @@ using MvvmHelpers;
 using RalraVia.Models;
 using Microsoft.AppCenter.Crashes;
 using Xamarin.Forms;
-using RalraVia.Models.MarshalAppTables;
+using static RalraVia.Models.MarshalAppTables;
 
 namespace RalraVia.ViewModels
 {

@@ -5,7 +5,7 @@ using Prism.Services;
 using RalraVia.Services;
 using Prism.Commands;
 using RalraVia.Models;
-using RalraVia.Models.MarshalAppTables;
+using static RalraVia.Models.MarshalAppTables;
 using Microsoft.AppCenter.Crashes;
 using System.Linq;
 using Xamarin.Forms;

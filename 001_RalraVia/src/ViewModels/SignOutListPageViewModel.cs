@@ -1,7 +1,7 @@
 namespace RalraVia.ViewModels
 {
     using RalraVia.Models;
-    using RalraVia.Models.MarshalAppTables;
+    using static RalraVia.Models.MarshalAppTables;
     using RalraVia.Services;
     using Microsoft.AppCenter.Crashes;
     using MvvmHelpers;

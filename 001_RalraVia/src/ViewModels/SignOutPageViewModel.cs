@@ -5,7 +5,7 @@ using RalraVia.Services;
 using Prism.Commands;
 using Prism.Navigation;
 using Prism.Services;
-using RalraVia.Models.MarshalAppTables;
+using static RalraVia.Models.MarshalAppTables;
 using System.Linq;
 using Microsoft.AppCenter.Crashes;
 

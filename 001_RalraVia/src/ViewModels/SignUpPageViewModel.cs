@@ -8,8 +8,7 @@ using Prism.Navigation;
 using Prism.Services;
 using Microsoft.AppCenter.Crashes;
 using System.Net.Http;
-using Microsoft.AppCenter.Analytics;
-using RalraVia.Models.MarshalAppTables;
+using static RalraVia.Models.MarshalAppTables;
 using Xamarin.Forms;
 
 namespace RalraVia.ViewModels

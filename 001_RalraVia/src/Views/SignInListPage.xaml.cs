@@ -2,8 +2,6 @@ using Prism.Navigation;
 using Prism.Services;
 using Xamarin.Essentials;
 using RalraVia.ViewModels;
-using RalraVia.Common;
-using RalraVia.Interface;
 using RalraVia.Models;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,6 +1,5 @@
 using Microsoft.AppCenter.Crashes;
 using Plugin.ImageEdit;
-using Syncfusion.XForms.ImageEditor;
 using System;
 using System.Collections.Generic;
 using Xamarin.Forms;

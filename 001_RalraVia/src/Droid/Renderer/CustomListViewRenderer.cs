@@ -1,6 +1,5 @@
 using Android.OS;
 using Android.Runtime;
-using Android.Views;
 using Android.Widget;
 using RalraVia.Droid.Renderer;
 using RalraVia.Renderers;
