@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using MarshalApi;
 using AndroidDevice;
 using Xamarin.Forms;
 using Xunit;
@@ -15,9 +17,16 @@ namespace RalraVia.Tests
     /// </summary>
     public class Harness
     {
+        /// <summary>The web service stand-in, started once on a free loopback port.</summary>
+        public static readonly string ServiceUrl;
+
         static Harness()
         {
             Environment.SetEnvironmentVariable("HOME", Directory.CreateTempSubdirectory("ralravia").FullName);
+            var service = MarshalServer.Build(new[] { "--urls", "http://127.0.0.1:0" });
+            service.StartAsync().GetAwaiter().GetResult();
+            ServiceUrl = service.Urls.First() + "/";
+            Environment.SetEnvironmentVariable("RALRAVIA_REST_URL", ServiceUrl);
         }
 
         public List<string> Alerts { get; } = new List<string>();
