@@ -50,6 +50,21 @@ namespace Xamarin.Forms
             public override double ScalingFactor => 3;
         }
 
+        /// <summary>The app's own file store, a folder in the user's local data.</summary>
+        class AppStore : IIsolatedStorageFile
+        {
+            static readonly string Root = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "RalraVia.store");
+
+            static string Full(string path) => Path.Combine(Root, path);
+
+            public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Full(path)));
+            public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+            public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+            public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTime(Full(path))));
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) => Task.FromResult<Stream>(new FileStream(Full(path), mode, access, share));
+        }
+
         class PlatformServices : IPlatformServices
         {
             public bool IsInvokeRequired => SynchronizationContext.Current != Looper.MainLooper;
@@ -77,7 +92,7 @@ namespace Xamarin.Forms
                     return new MemoryStream(await client.GetByteArrayAsync(uri));
             }
 
-            public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
+            public IIsolatedStorageFile GetUserStoreForApplication() => new AppStore();
 
             public void OpenUriAction(Uri uri) => Console.WriteLine("[browser] " + uri);
 
