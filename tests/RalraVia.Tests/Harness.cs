@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using MarshalApi;
+using static RalraVia.Models.MarshalAppTables;
 using AndroidDevice;
 using Xamarin.Forms;
 using Xunit;
@@ -34,8 +35,18 @@ namespace RalraVia.Tests
         public Phone Phone { get; private set; }
         public Page Top => Phone.Top;
 
-        public static Harness Start()
+        static bool started;
+
+        /// <summary>Starts the app; unless asked to keep it, no stored account is still logged in.</summary>
+        public static Harness Start(bool keepLogin = false)
         {
+            if (started && !keepLogin)
+                foreach (var user in App.Database.GetItemsAsync<TblUsersAccount>().Result)
+                {
+                    user.LoggedIn = false;
+                    App.Database.SaveItemAsync(user).Wait();
+                }
+            started = true;
             var harness = new Harness();
             harness.Phone = new Phone(alert =>
             {
@@ -44,6 +55,30 @@ namespace RalraVia.Tests
             });
             harness.Phone.Start();
             return harness;
+        }
+
+        /// <summary>The number the screen shows for the first element whose line holds the text.</summary>
+        public string Number(string text)
+        {
+            var line = Phone.Render().Split('\n').Select(l => l.Trim()).First(l => l.Contains(text));
+            return line.Substring(1, line.IndexOf(']') - 1);
+        }
+
+        /// <summary>Lets the app work until the condition holds (or a few seconds have passed).</summary>
+        public void WaitFor(Func<bool> done)
+        {
+            for (var i = 0; i < 20 && !done(); i++) Phone.Run(() => { });
+        }
+
+        public void Tap(string text) => Phone.Do("tap " + Number(text));
+
+        public void Type(string field, string value) => Phone.Do($"type {Number(field)} {value}".TrimEnd());
+
+        public void LogIn(string cpr, string password)
+        {
+            Type("Email / CPR Number", cpr);
+            Type("Password", password);
+            Tap("button Login");
         }
     }
 }

@@ -21,7 +21,7 @@ namespace RalraVia.ViewModels
     /// View model for the marshal's incident reports page; it also carries senior status, the
     /// chosen event and the sign-in, sign-out and logout commands.
     /// </summary>
-    public class IncidentReportsViewModel : ViewModelBase
+    public class IncidentReportsViewModel : WithMenuViewModelBase
     {
         ObservableRangeCollection<ClsIncidentReport> _incidentReportList;
         public string _profileImage;

@@ -15,7 +15,7 @@ namespace RalraVia.ViewModels
     /// View model for the marshal's logistic calls page, with the same senior and event state as
     /// the incident reports page.
     /// </summary>
-    public class LogisticCallsPageViewModel : ViewModelBase
+    public class LogisticCallsPageViewModel : WithMenuViewModelBase
     {
         public string _profileImage;        
         public bool _isSenior;

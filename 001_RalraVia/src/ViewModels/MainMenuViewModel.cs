@@ -1,5 +1,6 @@
 using static RalraVia.Models.MarshalAppTables;
 using Microsoft.AppCenter.Crashes;
+using RalraVia.Models;
 using Prism.Commands;
 using Prism.Mvvm;
 using Prism.Navigation;
@@ -21,6 +22,8 @@ namespace RalraVia.ViewModels
 
         public string LoginStatus { get => _loginStatus; set => SetProperty(ref _loginStatus, value); }
         public bool IsLogin { get => _isLogin; set => SetProperty(ref _isLogin, value); }
+        bool _isSenior;
+        public bool IsSenior { get => _isSenior; set => SetProperty(ref _isSenior, value); }
         private DelegateCommand _commandLogout;
         public DelegateCommand CommandLogout => _commandLogout ?? (_commandLogout = new DelegateCommand(ExecuteLogout));
         /// <summary>
@@ -32,11 +35,20 @@ namespace RalraVia.ViewModels
             if (Application.Current.Properties["CPR"] != null)
             {
                 LoginStatus = "LOGOUT"; IsLogin = true;
+                CheckIfSenior(Application.Current.Properties["CPR"].ToString());
             }
             else
             {
                 LoginStatus = "LOGIN"; IsLogin = false;
             }
+        }
+
+        /// <summary>
+        /// MY MARSHALS shows only for a senior, as the web service answers.
+        /// </summary>
+        private async void CheckIfSenior(string cpr)
+        {
+            IsSenior = (await new RestService().CheckIfMarshalIsSenior(cpr)).Status == "Is Senior";
         }
 
         private async void ExecuteLogout()

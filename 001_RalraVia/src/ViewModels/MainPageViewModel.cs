@@ -24,7 +24,7 @@ namespace RalraVia.ViewModels
     /// View model for the home page: the signed-in marshal's profile, the countdown and coming
     /// events, today's events for sign-in, and logout.
     /// </summary>
-    public class MainPageViewModel : ViewModelBase
+    public class MainPageViewModel : WithMenuViewModelBase
     {
         #region Properties
         public ClsCountdown _countdown;

@@ -16,7 +16,7 @@ namespace RalraVia.ViewModels
     /// View model for the list of minute-by-minute schedules. Tapping one opens its document page,
     /// and it also offers logout.
     /// </summary>
-    public class MinByMinPageViewModel : ViewModelBase
+    public class MinByMinPageViewModel : WithMenuViewModelBase
     {
         #region Properties
 

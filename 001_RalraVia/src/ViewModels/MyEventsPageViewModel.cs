@@ -21,7 +21,7 @@ namespace RalraVia.ViewModels
     /// Lists the marshal's sign-in history and the current event, and leads to sign-in, sign-out,
     /// history details and logout.
     /// </summary>
-    public class MyEventsPageViewModel : ViewModelBase
+    public class MyEventsPageViewModel : WithMenuViewModelBase
     {
         public string _profileImage;
 

@@ -21,7 +21,7 @@ namespace RalraVia.ViewModels
     /// Shows the marshal's ID card, senior status and current event, and leads to sign-in, sign-out
     /// and logout.
     /// </summary>
-    public class MyIdPageViewModel : ViewModelBase
+    public class MyIdPageViewModel : WithMenuViewModelBase
     {
         public string _profileImage;
 

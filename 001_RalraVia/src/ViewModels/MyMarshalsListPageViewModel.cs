@@ -19,7 +19,7 @@ namespace RalraVia.ViewModels
     /// Lists the marshals under the logged-in user, keyed by the "CPR" application property, and
     /// starts sign-in or sign-out for the event held in App.SelectedEvent.
     /// </summary>
-    public class MyMarshalsListPageViewModel : ViewModelBase
+    public class MyMarshalsListPageViewModel : WithMenuViewModelBase
     {
         public string _profileImage;
         private ObservableRangeCollection<ClsMarshalProfile> _myMarshalsList;

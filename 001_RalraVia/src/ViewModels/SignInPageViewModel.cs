@@ -16,7 +16,7 @@ namespace RalraVia.ViewModels
     /// Signs a staff member in to the selected event by national ID or licence number, and handles
     /// navigation to the list and logout.
     /// </summary>
-    public class SignInPageViewModel : ViewModelBase
+    public class SignInPageViewModel : WithMenuViewModelBase
     {
         private readonly IRestService _restService;
         private readonly ILocalService _localService;

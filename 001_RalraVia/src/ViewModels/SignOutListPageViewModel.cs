@@ -13,7 +13,7 @@ namespace RalraVia.ViewModels
     using System.Linq;
     using Xamarin.Forms;
 
-    public class SignOutListPageViewModel : ViewModelBase
+    public class SignOutListPageViewModel : WithMenuViewModelBase
     {
         private readonly IRestService _restService;
         private readonly ILocalService _localService;
