@@ -98,7 +98,7 @@ namespace AndroidDevice
                     Tap(Element(parts[1]));
                     break;
                 case "pick":
-                    Pick(Element(parts[1]), parts.Length > 2 ? parts[1 + 1] : "");
+                    Pick(Element(parts[1]), text);
                     break;
                 case "back":
                     Back();

@@ -100,7 +100,8 @@ namespace Prism.Navigation
 
         static Page CreatePage(string name, INavigationParameters parameters)
         {
-            var page = (Page)PrismApplicationBase.Instance.Container.Resolve(PrismApplicationBase.Instance.Pages[name]);
+            var container = PrismApplicationBase.Instance.Container;
+            var page = (Page)container.Resolve(container.Pages[name]);
             if (ViewModelLocator.GetAutowireViewModel(page) == null)
                 ViewModelLocator.SetAutowireViewModel(page, true);
             Aware(page)?.OnNavigatingTo(parameters);

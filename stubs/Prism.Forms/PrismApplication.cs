@@ -24,8 +24,6 @@ namespace Prism
 
         public Container Container { get; } = new Container();
 
-        internal Dictionary<string, Type> Pages => Container.Pages;
-
         protected INavigationService NavigationService { get; }
 
         protected PrismApplicationBase(IPlatformInitializer initializer)
