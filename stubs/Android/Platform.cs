@@ -67,11 +67,13 @@ namespace Xamarin.Forms
 
         class PlatformServices : IPlatformServices
         {
-            public bool IsInvokeRequired => SynchronizationContext.Current != Looper.MainLooper;
+            public bool IsInvokeRequired => SynchronizationContext.Current != _looper;
             public OSAppTheme RequestedTheme => OSAppTheme.Light;
             public string RuntimePlatform => Device.Android;
 
-            public void BeginInvokeOnMainThread(Action action) => Looper.MainLooper.Post(_ => action(), null);
+            readonly Looper _looper = Looper.MainLooper;
+
+            public void BeginInvokeOnMainThread(Action action) => _looper.Post(_ => action(), null);
 
             public Ticker CreateTicker() => throw new NotSupportedException("no animations on this device");
 

@@ -58,6 +58,7 @@ namespace AndroidDevice
                 .First(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
             var instance = Activator.CreateInstance(activity);
             Run(() => activity.GetMethod("OnCreate", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(instance, new object[] { null }));
+            for (var i = 0; i < 20 && Application.Current.MainPage == null; i++) _looper.RunUntilIdle();
         }
 
         /// <summary>Runs the action on the main thread and lets the app finish what it started.</summary>

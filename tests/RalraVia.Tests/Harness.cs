@@ -37,7 +37,7 @@ namespace RalraVia.Tests
 
         static bool started;
 
-        /// <summary>Starts the app; unless asked to keep it, no stored account is still logged in.</summary>
+        /// <summary>Starts the app as a new process would; unless asked to keep it, no stored account is still logged in.</summary>
         public static Harness Start(bool keepLogin = false)
         {
             if (started && !keepLogin)
@@ -47,6 +47,7 @@ namespace RalraVia.Tests
                     App.Database.SaveItemAsync(user).Wait();
                 }
             started = true;
+            App.SelectedEvent = null;
             var harness = new Harness();
             harness.Phone = new Phone(alert =>
             {
