@@ -37,15 +37,31 @@ namespace Android.OS
 
         public override void Send(SendOrPostCallback d, object state) => d(state);
 
-        /// <summary>Runs posted work, as the main thread, until none has come for the quiet time.</summary>
+        int _operations;
+
+        /// <summary>An async void method of the app has started on the main thread.</summary>
+        public override void OperationStarted() => Interlocked.Increment(ref _operations);
+
+        public override void OperationCompleted() => Interlocked.Decrement(ref _operations);
+
+        /// <summary>
+        /// Runs posted work, as the main thread, until none has come for the quiet time and every
+        /// async void method started on it has finished, or ten seconds pass.
+        /// </summary>
         public void RunUntilIdle(int quietMilliseconds = 300)
         {
             var previous = Current;
             SetSynchronizationContext(this);
+            var deadline = DateTime.UtcNow.AddSeconds(10);
             try
             {
-                while (_queue.TryTake(out var work, quietMilliseconds))
-                    work();
+                while (true)
+                {
+                    if (_queue.TryTake(out var work, quietMilliseconds))
+                        work();
+                    else if (Volatile.Read(ref _operations) == 0 || DateTime.UtcNow > deadline)
+                        break;
+                }
             }
             finally
             {

@@ -75,7 +75,7 @@ namespace AndroidDevice
             var page = Top;
             var screen = new StringBuilder($"=== {page.GetType().Name}: {page.Title}\n");
             foreach (var item in page.ToolbarItems)
-                screen.Append($"[{Number(item)}] toolbar {item.Text}\n");
+                screen.Append($"[{Number(item)}] toolbar {item.Text}{(item.IsEnabled ? "" : " (disabled)")}\n");
             Walk(page, screen, "");
             return screen.ToString();
         }
@@ -242,6 +242,8 @@ namespace AndroidDevice
 
         static void Tap(object element)
         {
+            if (element is VisualElement visual && !visual.IsEnabled || element is MenuItem menuItem && !menuItem.IsEnabled)
+                throw new ArgumentException("that is disabled");
             switch (element)
             {
                 case Button button:

@@ -46,6 +46,7 @@ namespace RalraVia.Tests
         {
             var today = (await rest.GetEventsList()).Single();
             var before = await rest.GetTotalSignInByEvent(today.Id, "880101001");
+            var signedOut = await rest.GetTotalSignOutByEvent(today.Id, "880101001");
 
             Assert.Equal("Not Signed In", (await rest.PostMarshalSignOutAsync(new ClsMarshalsSignOut { CPR = "L-1002", EventId = today.Id, SignOutDateTime = DateTime.Now })).Status);
             Assert.Equal("Sara Ahmed", (await rest.GetMarshalSignInInfo("900202002", today.Id)).FullName);
@@ -65,7 +66,7 @@ namespace RalraVia.Tests
 
             Assert.Equal("Added", (await rest.PostMarshalSignOutAsync(new ClsMarshalsSignOut { CPR = "900202002", EventId = today.Id, SignOutDateTime = DateTime.Now })).Status);
             Assert.Equal("Exist", (await rest.PostMarshalSignOutAsync(new ClsMarshalsSignOut { CPR = "900202002", EventId = today.Id, SignOutDateTime = DateTime.Now })).Status);
-            Assert.Equal(1, await rest.GetTotalSignOutByEvent(today.Id, "880101001"));
+            Assert.Equal(signedOut + 1, await rest.GetTotalSignOutByEvent(today.Id, "880101001"));
             Assert.Contains((await rest.GetMarshalsSignOutList(today.Id, "880101001", Today)).marshalsSignOut, m => m.CPR == "900202002");
         }
 

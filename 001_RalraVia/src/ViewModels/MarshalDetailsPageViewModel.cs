@@ -142,7 +142,9 @@ namespace RalraVia.ViewModels
                 }
                 // The parameter is read last, so any failure in the senior check stops it from
                 // being applied and the page keeps the blank profile.
-                Models.ClsMarshalProfile parameter = parameters["marshal"] as Models.ClsMarshalProfile;
+                // A marshal tapped in a sign-in or sign-out list comes with its CPR only; the full profile is asked for.
+                var cpr = (parameters["marshal"] as Models.ClsMarshalsSignInInfo)?.CPR ?? (parameters["marshal"] as Models.ClsMarshalsSignOutInfo)?.CPR;
+                Models.ClsMarshalProfile parameter = parameters["marshal"] as Models.ClsMarshalProfile ?? (cpr != null ? await _restService.GetMarshalProfile(cpr) : null);
                 if (parameter != null)
                 {
                     Profile = parameter;

@@ -37,7 +37,7 @@ namespace RalraVia.ViewModels
         public bool IsSignInAdmin
         {
             get => _isSignInAdmin;
-            set => SetProperty(ref _isSignInAdmin, value);
+            set { SetProperty(ref _isSignInAdmin, value); NavigateToSignInDetailCommand?.RaiseCanExecuteChanged(); }
         }
 
 
@@ -66,7 +66,7 @@ namespace RalraVia.ViewModels
                 {
                     { "marshal", obj }
                 };
-                await NavigationService.NavigateAsync("MarshalDetailPage", navigationParameters);
+                await NavigationService.NavigateAsync("MarshalDetailsPage", navigationParameters);
 
 
 
@@ -92,7 +92,7 @@ namespace RalraVia.ViewModels
                 _localService = localService;
                 Title = "Sign-in List";
 
-                NavigateToSignInDetailCommand = new DelegateCommand(NavigateToSignInDetail);
+                NavigateToSignInDetailCommand = new DelegateCommand(NavigateToSignInDetail, () => IsSignInAdmin);
 
                 MarshalsList = new ObservableRangeCollection<ClsMarshalsSignInInfo>();
 

@@ -65,7 +65,7 @@ namespace RalraVia.ViewModels
                 {
                     { "marshal", obj }
                 };
-                await NavigationService.NavigateAsync("MarshalDetailSignOutPage", navParms);
+                await NavigationService.NavigateAsync("MarshalDetailsPage", navParms);
             }
             catch (Exception ex)
             {
