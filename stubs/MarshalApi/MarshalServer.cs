@@ -35,9 +35,10 @@ namespace MarshalApi
             is_deleted = false
         };
 
-        static object Profile(Marshal m) => m == null ? null : new
+        static object Profile(Store store, Marshal m) => m == null ? null : new
         {
             CPR = m.Cpr, m.FullName, m.BloodGroup, m.Email, m.Gender, m.Mobile1, m.Mobile2, m.PhotoUrl, m.YearOfJoin, DOB = m.Dob,
+            TotalRaces = store.SignIns.Count(s => s.Cpr == m.Cpr),
             MarshalLicense = new { Id = 1, m.LicenseNumber, CPR = m.Cpr },
             MarshalGroup = new { Id = m.GroupId, m.GroupName },
             MarshalRole = new { Id = m.Senior ? 2 : 1, m.RoleName }
@@ -51,7 +52,7 @@ namespace MarshalApi
             {
                 var m = store.Find((string)user["CPR"]);
                 if (m?.Password == null || m.Password != (string)user["Password"]) return Results.NotFound();
-                return Results.Ok(new { CPR = m.Cpr, m.Email, LoggedIn = true, Profile = Profile(m) });
+                return Results.Ok(new { CPR = m.Cpr, m.Email, LoggedIn = true, Profile = Profile(store, m) });
             });
 
             app.MapGet("CheckMarshalRoleIfSenior/{cpr}", (string cpr) =>
@@ -108,7 +109,7 @@ namespace MarshalApi
 
             app.MapGet("GeSignInEventsMarshalApp", () => store.Rounds.Where(r => Store.Start(r.Round).Date == DateTime.Today).Select(r => Event(r.Category, r.Round)));
 
-            app.MapGet("GetMarshalProfileDetailMarshalApp/{cpr}", (string cpr) => store.Find(cpr) is Marshal m ? Results.Ok(Profile(m)) : Results.NotFound());
+            app.MapGet("GetMarshalProfileDetailMarshalApp/{cpr}", (string cpr) => store.Find(cpr) is Marshal m ? Results.Ok(Profile(store, m)) : Results.NotFound());
 
             app.MapGet("GetMarshalsSignInInfoListByEventIdPerGroupDate/{eventId:int}/{date}", (int eventId, string date) =>
             {
@@ -184,7 +185,7 @@ namespace MarshalApi
             app.MapGet("GetMyMarshalsListMarshalApp/{cpr}", (string cpr) =>
             {
                 var senior = store.Find(cpr);
-                return senior?.Senior == true ? store.Marshals.Where(m => m.GroupId == senior.GroupId && m != senior).Select(Profile).ToList() : new List<object>();
+                return senior?.Senior == true ? store.Marshals.Where(m => m.GroupId == senior.GroupId && m != senior).Select(m => Profile(store, m)).ToList() : new List<object>();
             });
 
             app.MapPost("UpdateProfileMarshalApp", (JsonObject profile) =>
