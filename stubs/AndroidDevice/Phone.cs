@@ -224,7 +224,8 @@ namespace AndroidDevice
             return null;
         }
 
-        static string Hint(Element element) => (element.Parent?.Parent as SfTextInputLayout)?.Hint;
+        static string Hint(Element element)
+            => element.Parent?.Parent is SfTextInputLayout layout ? layout.Hint + (layout.HasError ? ", error" : "") : null;
 
         static string Source(ImageSource source)
         {

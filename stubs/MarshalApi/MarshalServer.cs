@@ -290,7 +290,7 @@ namespace MarshalApi
             app.MapGet("MinByMinPdf/{id:int}", (int id) =>
             {
                 var programme = store.MinByMin.FirstOrDefault(p => p.Id == id);
-                if (programme == null) return Results.NotFound();
+                if (programme == null || programme.NoPdf) return Results.NotFound();
                 var (category, round) = store.Round(programme.RoundId);
                 var lines = new[] { $"{category.EventTitle} Round {round.Name}" }.Concat(programme.Items.Select(i => $"{i.Start} {i.Description} - {i.Location}"));
                 return Results.File(Pdf(lines), "application/pdf");

@@ -61,6 +61,8 @@ namespace MarshalApi
     {
         public int Id { get; set; }
         public int RoundId { get; set; }
+        /// <summary>The programme is out but its PDF is not yet.</summary>
+        public bool NoPdf { get; set; }
         public List<ProgrammeItem> Items { get; set; } = new();
     }
 
