@@ -141,6 +141,11 @@ namespace AndroidDevice
                 case SfCarousel carousel:
                     WalkItems(carousel, carousel.ItemsSource, carousel.ItemTemplate, screen, indent);
                     return;
+                case SfImageEditor editor:
+                    screen.Append($"{indent}[{Number(editor)}] image editor\n");
+                    foreach (var item in editor.ToolbarSettings.ToolbarItems)
+                        screen.Append($"{indent}[{Number((editor, item))}] editor toolbar {item.Text}\n");
+                    return;
             }
             foreach (var child in ((IElementController)element).LogicalChildren.ToList())
                 Walk(child, screen, indent);
@@ -252,6 +257,9 @@ namespace AndroidDevice
                     break;
                 case ToolbarItem item:
                     ((IMenuItemController)item).Activate();
+                    break;
+                case ValueTuple<SfImageEditor, HeaderToolbarItem> editorItem:
+                    Raise(editorItem.Item1.ToolbarSettings, nameof(ToolbarSettings.ToolbarItemSelected), new ToolbarItemSelectedEventArgs { ToolbarItem = editorItem.Item2 });
                     break;
                 case SearchBar search:
                     ((ISearchBarController)search).OnSearchButtonPressed();

@@ -18,6 +18,15 @@ namespace RalraVia.ViewModels
     /// </summary>
     public class ViewIncidentReportPageViewModel : ViewModelBase
     {
+        // The form is read-only, so no field is marked in error.
+        public bool EventNameHasError { get; set; }
+        public bool FullNameHasError { get; set; }
+        public bool SecNumberHasError { get; set; }
+        public bool FlagPointHasError { get; set; }
+        public bool DateHasError { get; set; }
+        public bool TimeHasError { get; set; }
+        public bool DescriptionHasError { get; set; }
+
         public ClsIncidentReport _incidentReport;
 
         public ClsIncidentReport IncidentReport

@@ -1,0 +1,93 @@
+using System.Linq;
+using RalraVia.ViewModels;
+using RalraVia.Views;
+using Rg.Plugins.Popup.Services;
+using Xunit;
+
+namespace RalraVia.Tests
+{
+    /// <summary>Incident reports: add with date, time and drawing, list, view and delete.</summary>
+    public class IncidentReportTests
+    {
+        static Harness Reports(string cpr, string password)
+        {
+            var harness = Harness.Start();
+            harness.LogIn(cpr, password);
+            harness.Tap("burgerIcon");
+            harness.Tap("button INCIDENT REPORT");
+            return harness;
+        }
+
+        [Fact]
+        public void AReportWithDateTimeAndDrawingIsSentListedViewedAndDeleted()
+        {
+            var harness = Reports("920303003", "marshal3");
+            harness.Tap("Add New Report");
+            Assert.IsType<AddIncidentReportPageViewModel>(harness.Top.BindingContext);
+            harness.Tap("SUBMIT");
+            Assert.Contains("Missing Information.", harness.Alerts.Last());
+            Assert.Contains("(Event Name, error)", harness.Phone.Render());
+
+            harness.Type("(Event Name", "Club Sprint Series Round 1");
+            harness.Type("(Full Name", "Omar Khalid");
+            harness.Type("(Sector Number", "5");
+            harness.Type("(Flag Point Number", "2");
+            harness.Type("(Description", "Car 12 spun at turn 3");
+
+            harness.Tap("entryIconCal");
+            Assert.IsType<SelectDateModalPage>(harness.Top);
+            harness.Phone.Do($"pick {harness.Number("picker")} Mar 05 2001");
+            harness.Tap("button Select");
+            harness.Tap("entryIconTime");
+            harness.Phone.Do($"pick {harness.Number("picker")} 14 30");
+            harness.Tap("button Select");
+            var screen = harness.Phone.Render();
+            Assert.Contains("): 05-Mar-2001", screen);
+            Assert.Contains("(Time): 14:30", screen);
+
+            harness.Tap("Add Drawing");
+            Assert.IsType<DrawIncidentPage>(harness.Top);
+            harness.Phone.Do("save");
+            Assert.Empty(PopupNavigation.Instance.PopupStack);
+            Assert.Contains("image StreamImageSource", harness.Phone.Render());
+
+            harness.Tap("SUBMIT");
+            Assert.Contains("Report Sent.", harness.Alerts.Last());
+            Assert.IsType<IncidentReports>(harness.Top);
+            Assert.Contains("Club Sprint Series Round 1", harness.Phone.Render());
+
+            harness.Tap("button VIEW");
+            Assert.IsType<ViewIncidentReportPage>(harness.Top);
+            Assert.Contains("Car 12 spun at turn 3", harness.Phone.Render());
+
+            harness.Phone.Do("back");
+            harness.Answers.Enqueue("OK");
+            harness.Tap("button DELETE");
+            Assert.Contains("Report Deleted.", harness.Alerts.Last());
+            Assert.DoesNotContain("Club Sprint Series Round 1", harness.Phone.Render());
+        }
+
+        [Fact]
+        public void TheDrawingPadClosesOnCancel()
+        {
+            var harness = Reports("920303003", "marshal3");
+            harness.Tap("Add New Report");
+            harness.Tap("Add Drawing");
+            harness.Tap("editor toolbar Cancel");
+            Assert.Empty(PopupNavigation.Instance.PopupStack);
+            Assert.IsType<AddIncidentReportPage>(harness.Top);
+        }
+
+        [Fact]
+        public void AnApprovedReportIsNotDeleted()
+        {
+            var harness = Reports("900202002", "marshal2");
+            Assert.DoesNotContain("button DELETE", harness.Phone.Render());
+
+            var reports = (IncidentReportsViewModel)harness.Top.BindingContext;
+            harness.Answers.Enqueue("OK");
+            harness.Phone.Run(() => reports.DeleteCommand.Execute(reports.IncidentReportList.Single()));
+            Assert.Contains("Report Approved, Unable To Delete.", harness.Alerts.Last());
+        }
+    }
+}
