@@ -48,18 +48,18 @@ namespace Android.OS
         /// Runs posted work, as the main thread, until none has come for the quiet time and every
         /// async void method started on it has finished, or ten seconds pass.
         /// </summary>
-        public void RunUntilIdle(int quietMilliseconds = 300)
+        public void RunUntilIdle(int quietMilliseconds = 100)
         {
             var previous = Current;
             SetSynchronizationContext(this);
             var deadline = DateTime.UtcNow.AddSeconds(10);
             try
             {
-                while (true)
+                while (DateTime.UtcNow < deadline)
                 {
                     if (_queue.TryTake(out var work, quietMilliseconds))
                         work();
-                    else if (Volatile.Read(ref _operations) == 0 || DateTime.UtcNow > deadline)
+                    else if (Volatile.Read(ref _operations) == 0)
                         break;
                 }
             }

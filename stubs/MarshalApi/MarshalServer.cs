@@ -327,9 +327,9 @@ namespace MarshalApi
             app.MapGet("SendMyMarshalsSignInListByEmail/{cpr}/{eventId:int}", (string cpr, int eventId) =>
             {
                 var senior = store.Find(cpr);
-                if (senior?.Senior != true) return "Not Senior";
-                if (store.Round(eventId).Round == null) return "Not Found";
-                return "Email Sent";
+                if (senior?.Senior != true) return Results.Ok("Not Senior");
+                if (store.Round(eventId).Round == null) return Results.Ok("Not Found");
+                return Results.Ok("Email Sent");
             });
 
             app.MapGet("GetMarshalSignInInfo/{cpr}/{eventId:int}", (string cpr, int eventId) =>

@@ -42,16 +42,15 @@ namespace RalraVia.ViewModels
         {
             get
             {
-                return _searchCommand ?? (_searchCommand = new Command<string>((string text) =>
+                return _searchCommand ?? (_searchCommand = new Command<string>(async (string text) =>
                 {
                     try
                     {
-                        // A null text reloads the whole list sorted by full name. This branch
-                        // blocks on .Result, so the caller waits for the request to finish.
+                        // A null text reloads the whole list sorted by full name.
                         if (text == null)
                         {
                             IsBusy = true;
-                            List<ClsMarshalProfile> marshalsList = _restService.GetMyMarshalsList(Application.Current.Properties["CPR"].ToString()).Result;
+                            List<ClsMarshalProfile> marshalsList = await _restService.GetMyMarshalsList(Application.Current.Properties["CPR"].ToString());
                             MyMarshalsList = new ObservableRangeCollection<ClsMarshalProfile>(marshalsList.OrderBy(a => a.FullName));
                             IsBusy = false;
                         }

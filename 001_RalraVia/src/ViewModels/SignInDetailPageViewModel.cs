@@ -16,11 +16,9 @@ namespace RalraVia.ViewModels
     public class SignInDetailPageViewModel : ViewModelBase
     {
         private readonly IRestService _restService;
-        private bool _noEventSelected;
         private DelegateCommand<ClsSignInDetail> _groupTappedCommand;
 
         public ObservableRangeCollection<ClsSignInDetail> SignInList { get; } = new ObservableRangeCollection<ClsSignInDetail>();
-        public bool NoEventSelected { get => _noEventSelected; set => SetProperty(ref _noEventSelected, value); }
         public DelegateCommand<ClsSignInDetail> GroupTappedCommand => _groupTappedCommand ?? (_groupTappedCommand = new DelegateCommand<ClsSignInDetail>(ExecuteGroupTapped));
 
         public SignInDetailPageViewModel(INavigationService navigationService, IPageDialogService dialogService, IRestService restService) : base(navigationService, dialogService)
@@ -39,9 +37,7 @@ namespace RalraVia.ViewModels
             base.OnNavigatedTo(parameters);
             try
             {
-                var selectedEvent = parameters["SelectedEvent"] as ClsEvents;
-                NoEventSelected = selectedEvent == null;
-                if (selectedEvent == null)
+                if (!(parameters["SelectedEvent"] is ClsEvents selectedEvent))
                     return;
                 IsBusy = true;
                 SignInList.ReplaceRange(await _restService.GetMarshalsSignInGroupsList(selectedEvent.Id, DateTime.Now));
