@@ -100,5 +100,22 @@ namespace RalraVia.Tests
             Assert.IsType<MarshalDetailsPage>(harness.Top);
             Assert.Contains("huda.jaber@marshals.test", harness.Phone.Render());
         }
+
+        [Fact]
+        public void TheSignInPageSignsAMarshalInOnce()
+        {
+            var harness = SeniorWithTodaysEvent();
+            harness.Tap("burgerIcon");
+            harness.Tap("MY ID");
+            harness.Tap("toolbar Sign In");
+            Assert.IsType<SignInPage>(harness.Top);
+
+            harness.Type("License / CPR Number", "L-1006");
+            harness.Tap("SUBMIT");
+            Assert.Contains("CPR/License L-1006 Added", harness.Alerts.Last());
+            harness.Type("License / CPR Number", "990606006");
+            harness.Tap("SUBMIT");
+            Assert.Contains("990606006 Exist", harness.Alerts.Last());
+        }
     }
 }
