@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using RalraVia.ViewModels;
 using RalraVia.Views;
@@ -10,28 +9,10 @@ namespace RalraVia.Tests
     /// <summary>Logistic calls, the minute-by-minute programme with its PDF, and live timing.</summary>
     public class CallsAndProgrammeTests
     {
-        static Harness Open(string cpr, string password, string menu)
-        {
-            var harness = Harness.Start();
-            harness.LogIn(cpr, password);
-            harness.Tap("burgerIcon");
-            harness.Tap("button " + menu);
-            return harness;
-        }
-
-        static string Opened(Action action)
-        {
-            var output = Console.Out;
-            var opened = new StringWriter();
-            Console.SetOut(opened);
-            try { action(); } finally { Console.SetOut(output); }
-            return opened.ToString();
-        }
-
         [Fact]
         public void AMarshalSendsACallThatIsListedAndDeleted()
         {
-            var harness = Open("920303003", "marshal3", "LOGISTIC CALLS");
+            var harness = Harness.LoggedIn("920303003", "marshal3", "LOGISTIC CALLS");
             Assert.IsType<LogisticCallsPage>(harness.Top);
             harness.Tap("button Add");
             Assert.IsType<AddLogisticCallPageViewModel>(harness.Top.BindingContext);
@@ -58,7 +39,7 @@ namespace RalraVia.Tests
         [Fact]
         public void AReceivedCallIsNotDeleted()
         {
-            var harness = Open("900202002", "marshal2", "LOGISTIC CALLS");
+            var harness = Harness.LoggedIn("900202002", "marshal2", "LOGISTIC CALLS");
             Assert.DoesNotContain("button DELETE", harness.Phone.Render());
 
             var calls = (LogisticCallsPageViewModel)harness.Top.BindingContext;
@@ -71,18 +52,18 @@ namespace RalraVia.Tests
         [Fact]
         public void AProgrammeOpensItsPdfAndItsCalendarLink()
         {
-            var harness = Open("920303003", "marshal3", "MIN X MIN");
+            var harness = Harness.LoggedIn("920303003", "marshal3", "MIN X MIN");
             harness.Phone.Do("tap " + harness.Number("Winter Endurance Cup Round 2"));
             Assert.IsType<MinByMinPDFPage>(harness.Top);
             Assert.Matches(@"pdf viewer [1-9]\d* bytes", harness.Phone.Render());
 
-            Assert.Contains("[browser] http://marshals.example/api/iCalendar/1", Opened(() => harness.Tap("toolbar Add Calendar")));
+            Assert.Contains("[browser] http://marshals.example/api/iCalendar/1", Harness.Printed(() => harness.Tap("toolbar Add Calendar")));
         }
 
         [Fact]
         public void AProgrammeWhosePdfFailsSaysSo()
         {
-            var harness = Open("920303003", "marshal3", "MIN X MIN");
+            var harness = Harness.LoggedIn("920303003", "marshal3", "MIN X MIN");
             harness.Phone.Do("tap " + harness.Number("Club Sprint Series Round 2"));
             Assert.Contains("Loading Min X Min File.", harness.Alerts.Last());
         }
@@ -90,7 +71,7 @@ namespace RalraVia.Tests
         [Fact]
         public void LiveTimingShowsItsAddress()
         {
-            var harness = Open("920303003", "marshal3", "LIVE TIMING");
+            var harness = Harness.LoggedIn("920303003", "marshal3", "LIVE TIMING");
             Assert.Contains("web https://livetiming.getraceresults.com/drarenex?nomobile=true", harness.Phone.Render());
         }
     }

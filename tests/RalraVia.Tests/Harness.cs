@@ -75,6 +75,29 @@ namespace RalraVia.Tests
 
         public void Type(string field, string value) => Phone.Do($"type {Number(field)} {value}".TrimEnd());
 
+        /// <summary>Starts the app, logs in and, when given, opens that page from the side menu.</summary>
+        public static Harness LoggedIn(string cpr, string password, string menu = null)
+        {
+            var harness = Start();
+            harness.LogIn(cpr, password);
+            if (menu != null)
+            {
+                harness.Tap("burgerIcon");
+                harness.Tap("button " + menu);
+            }
+            return harness;
+        }
+
+        /// <summary>What the phone printed of its own (what the browser or dialer would open) while acting.</summary>
+        public static string Printed(Action action)
+        {
+            var output = Console.Out;
+            var printed = new StringWriter();
+            Console.SetOut(printed);
+            try { action(); } finally { Console.SetOut(output); }
+            return printed.ToString();
+        }
+
         public void LogIn(string cpr, string password)
         {
             Type("Email / CPR Number", cpr);

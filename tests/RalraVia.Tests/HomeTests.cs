@@ -10,17 +10,10 @@ namespace RalraVia.Tests
     /// <summary>The home page and signing a marshal in to today's event.</summary>
     public class HomeTests
     {
-        static Harness AtHome()
-        {
-            var harness = Harness.Start();
-            harness.LogIn("880101001", "senior1");
-            return harness;
-        }
-
         [Fact]
         public void TheHomePageShowsTheProfileCountdownAndComingEvents()
         {
-            var harness = AtHome();
+            var harness = Harness.LoggedIn("880101001", "senior1");
             var screen = harness.Phone.Render();
 
             Assert.Contains("Ali Hassan", screen);
@@ -35,7 +28,7 @@ namespace RalraVia.Tests
         [Fact]
         public void ChoosingTodaysEventSelectsItAndCountsItsSignIns()
         {
-            var harness = AtHome();
+            var harness = Harness.LoggedIn("880101001", "senior1");
             harness.Phone.Do($"pick {harness.Number("combo")} Winter Endurance Cup Round 2");
 
             var home = (MainPageViewModel)harness.Top.BindingContext;
@@ -47,7 +40,7 @@ namespace RalraVia.Tests
         [Fact]
         public void TheQrPopupOpensAndCloses()
         {
-            var harness = AtHome();
+            var harness = Harness.LoggedIn("880101001", "senior1");
             harness.Tap("button QrIcon");
             Assert.IsType<SelectEventModalPage>(harness.Top);
 
@@ -59,7 +52,7 @@ namespace RalraVia.Tests
         [Fact]
         public void AScannedMarshalIsConfirmedAndSignedInOnce()
         {
-            var harness = AtHome();
+            var harness = Harness.LoggedIn("880101001", "senior1");
             var rest = new RestService();
             var before = rest.GetTotalSignInByEvent(12, "880101001").Result;
             harness.Tap("button Sign-In");

@@ -9,19 +9,10 @@ namespace RalraVia.Tests
     /// <summary>Incident reports: add with date, time and drawing, list, view and delete.</summary>
     public class IncidentReportTests
     {
-        static Harness Reports(string cpr, string password)
-        {
-            var harness = Harness.Start();
-            harness.LogIn(cpr, password);
-            harness.Tap("burgerIcon");
-            harness.Tap("button INCIDENT REPORT");
-            return harness;
-        }
-
         [Fact]
         public void AReportWithDateTimeAndDrawingIsSentListedViewedAndDeleted()
         {
-            var harness = Reports("920303003", "marshal3");
+            var harness = Harness.LoggedIn("920303003", "marshal3", "INCIDENT REPORT");
             harness.Tap("Add New Report");
             Assert.IsType<AddIncidentReportPageViewModel>(harness.Top.BindingContext);
             harness.Tap("SUBMIT");
@@ -70,7 +61,7 @@ namespace RalraVia.Tests
         [Fact]
         public void TheDrawingPadClosesOnCancel()
         {
-            var harness = Reports("920303003", "marshal3");
+            var harness = Harness.LoggedIn("920303003", "marshal3", "INCIDENT REPORT");
             harness.Tap("Add New Report");
             harness.Tap("Add Drawing");
             harness.Tap("editor toolbar Cancel");
@@ -81,7 +72,7 @@ namespace RalraVia.Tests
         [Fact]
         public void AnApprovedReportIsNotDeleted()
         {
-            var harness = Reports("900202002", "marshal2");
+            var harness = Harness.LoggedIn("900202002", "marshal2", "INCIDENT REPORT");
             Assert.DoesNotContain("button DELETE", harness.Phone.Render());
 
             var reports = (IncidentReportsViewModel)harness.Top.BindingContext;

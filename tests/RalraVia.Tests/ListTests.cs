@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using RalraVia.Models;
 using RalraVia.ViewModels;
@@ -17,8 +16,7 @@ namespace RalraVia.Tests
 
         static Harness SeniorWithTodaysEvent()
         {
-            var harness = Harness.Start();
-            harness.LogIn("880101001", "senior1");
+            var harness = Harness.LoggedIn("880101001", "senior1");
             harness.Phone.Do($"pick {harness.Number("combo")} Winter Endurance Cup Round 2");
             return harness;
         }
@@ -44,18 +42,13 @@ namespace RalraVia.Tests
             Assert.IsType<MarshalDetailsPage>(harness.Top);
             Assert.Contains("huda.jaber@marshals.test", harness.Phone.Render());
 
-            var dialer = new StringWriter();
-            var output = Console.Out;
-            Console.SetOut(dialer);
-            try { harness.Tap("button CALL"); } finally { Console.SetOut(output); }
-            Assert.Contains("[dialer] +97333000005", dialer.ToString());
+            Assert.Contains("[dialer] +97333000005", Harness.Printed(() => harness.Tap("button CALL")));
         }
 
         [Fact]
         public void OnlyAnAdminOpensTheGroupsAndOnlyWithAnEventChosen()
         {
-            var harness = Harness.Start();
-            harness.LogIn("920303003", "marshal3");
+            var harness = Harness.LoggedIn("920303003", "marshal3");
             harness.Tap("burgerIcon");
             harness.Tap("MY ID");
             harness.Tap("toolbar Sign In");

@@ -11,19 +11,10 @@ namespace RalraVia.Tests
     /// <summary>A senior's marshals: the list and its search, their details and their sign-ins.</summary>
     public class MyMarshalsTests
     {
-        static Harness MyMarshals()
-        {
-            var harness = Harness.Start();
-            harness.LogIn("880101001", "senior1");
-            harness.Tap("burgerIcon");
-            harness.Tap("button MY MARSHALS");
-            return harness;
-        }
-
         [Fact]
         public void TheListIsSearchedClearedAndOpensAMarshal()
         {
-            var harness = MyMarshals();
+            var harness = Harness.LoggedIn("880101001", "senior1", "MY MARSHALS");
             var marshals = (MyMarshalsListPageViewModel)harness.Top.BindingContext;
             Assert.Equal(new[] { "Huda Jaber", "Noor Salman", "Sara Ahmed" }, marshals.MyMarshalsList.Select(m => m.FullName));
 
@@ -44,7 +35,7 @@ namespace RalraVia.Tests
         public void TheSignInsGoByCategoryRoundAndMarshalAndTheListIsEmailed()
         {
             new RestService().PostMarshalSignInAsync(new ClsMarshalsSignIn { CPR = "970505005", EventId = 12, SignInDateTime = DateTime.Now }).Wait();
-            var harness = MyMarshals();
+            var harness = Harness.LoggedIn("880101001", "senior1", "MY MARSHALS");
             harness.Tap("button History");
             Assert.IsType<MyMarshalsSignInPage>(harness.Top);
 
@@ -67,8 +58,7 @@ namespace RalraVia.Tests
         [Fact]
         public void AMarshalWhoIsNotSeniorHasNoMarshals()
         {
-            var harness = Harness.Start();
-            harness.LogIn("920303003", "marshal3");
+            var harness = Harness.LoggedIn("920303003", "marshal3");
             harness.Phone.Run(() => new PageNavigationService(harness.Top).NavigateAsync("MyMarshalsListPage"));
 
             var marshals = (MyMarshalsListPageViewModel)harness.Top.BindingContext;

@@ -9,20 +9,11 @@ namespace RalraVia.Tests
     /// <summary>My events and their sign-in history, my ID, the profile, the calendar and its rounds.</summary>
     public class MyTests
     {
-        static Harness Open(string cpr, string password, string menu)
-        {
-            var harness = Harness.Start();
-            harness.LogIn(cpr, password);
-            harness.Tap("burgerIcon");
-            harness.Tap("button " + menu);
-            return harness;
-        }
-
         [Fact]
         public void MyEventsListsTheSignInsPerCategoryAndTheirDates()
         {
             new RestService().PostMarshalSignInAsync(new ClsMarshalsSignIn { CPR = "880101001", EventId = 12, SignInDateTime = DateTime.Now }).Wait();
-            var harness = Open("880101001", "senior1", "MY EVENTS");
+            var harness = Harness.LoggedIn("880101001", "senior1", "MY EVENTS");
             Assert.IsType<MyEventsPage>(harness.Top);
 
             harness.Phone.Do("tap " + harness.Number("Winter Endurance Cup"));
@@ -35,14 +26,14 @@ namespace RalraVia.Tests
         [Fact]
         public void AMarshalWithNoSignInsHasNoEvents()
         {
-            var harness = Open("920303003", "marshal3", "MY EVENTS");
+            var harness = Harness.LoggedIn("920303003", "marshal3", "MY EVENTS");
             Assert.Empty(((MyEventsPageViewModel)harness.Top.BindingContext).SignInHistoryList ?? new MvvmHelpers.ObservableRangeCollection<ClsSignInHistory>());
         }
 
         [Fact]
         public void MyIdShowsTheProfileAndItsBarcode()
         {
-            var screen = Open("900202002", "marshal2", "MY ID").Phone.Render();
+            var screen = Harness.LoggedIn("900202002", "marshal2", "MY ID").Phone.Render();
             Assert.Contains("Sara Ahmed", screen);
             Assert.Contains("Sector 3", screen);
             Assert.Contains("A+", screen);
@@ -52,7 +43,7 @@ namespace RalraVia.Tests
         [Fact]
         public void TheProfileIsTheServersProfileOfTheLoggedInMarshal()
         {
-            var harness = Open("920303003", "marshal3", "PROFILE");
+            var harness = Harness.LoggedIn("920303003", "marshal3", "PROFILE");
             Assert.IsType<ProfilePage>(harness.Top);
             var screen = harness.Phone.Render();
             Assert.Contains("omar.khalid@marshals.test", screen);
@@ -63,7 +54,7 @@ namespace RalraVia.Tests
         [Fact]
         public void TheCalendarListsTheCategoriesAndACategoryItsRounds()
         {
-            var harness = Open("920303003", "marshal3", "CALENDAR");
+            var harness = Harness.LoggedIn("920303003", "marshal3", "CALENDAR");
             var screen = harness.Phone.Render();
             Assert.Contains("Winter Endurance Cup | Round 2", screen);
             Assert.Contains("Club Sprint Series | Round 2", screen);
