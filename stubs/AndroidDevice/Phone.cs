@@ -286,23 +286,19 @@ namespace AndroidDevice
                     combo.SelectedItem = combo.DataSource.Cast<object>().First(i => Display(i, combo.DisplayMemberPath) == choice);
                     break;
                 case SfPicker picker:
-                    picker.SelectedItem = new System.Collections.ObjectModel.ObservableCollection<object>(choice.Split(' '));
+                    var values = choice.Split(' ');
+                    var columns = ((IEnumerable)picker.ItemsSource).Cast<IEnumerable>().ToList();
+                    if (values.Length != columns.Count || values.Where((value, i) => !columns[i].Cast<object>().Any(o => o.ToString() == value)).Any())
+                        throw new ArgumentException($"the picker does not offer {choice}");
+                    picker.SelectedItem = new System.Collections.ObjectModel.ObservableCollection<object>(values);
                     break;
                 default:
                     throw new ArgumentException("not a picker");
             }
         }
 
-        static void Back()
-        {
-            var navigation = Application.Current.MainPage.Navigation;
-            if (PopupNavigation.Instance.PopupStack.Count > 0)
-                PopupNavigation.Instance.PopAsync();
-            else if (navigation.ModalStack.Count > 0)
-                navigation.PopModalAsync();
-            else if (Application.Current.MainPage is NavigationPage root && root.Navigation.NavigationStack.Count > 1)
-                root.PopAsync();
-        }
+        /// <summary>The back button: Prism goes back from the page on top, telling both pages.</summary>
+        void Back() => ((INavigationService)((Prism.PrismApplicationBase)Application.Current).Container.Resolve(typeof(INavigationService), Top)).GoBackAsync();
 
         static void Raise(object target, string eventName, object args)
         {

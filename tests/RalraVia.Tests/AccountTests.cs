@@ -52,10 +52,11 @@ namespace RalraVia.Tests
         public void AWrongOrMissingPasswordIsRefused()
         {
             var harness = Harness.Start();
+            harness.Tap("button Login");
             harness.LogIn("880101001", "wrong");
             harness.LogIn("880101001", "");
 
-            Assert.Equal(new[] { "Login Failed, Wrong Username or Password.", "Login Failed, Missing Username or Password." }, harness.Alerts.Select(a => a.Split(": ")[1].Split(" (")[0]));
+            Assert.Equal(new[] { "Login Failed, Missing Username or Password.", "Login Failed, Wrong Username or Password.", "Login Failed, Missing Username or Password." }, harness.Alerts.Select(a => a.Split(": ")[1].Split(" (")[0]));
             Assert.IsType<LoginPage>(harness.Top);
         }
 
@@ -68,6 +69,11 @@ namespace RalraVia.Tests
             harness.Type("Email Address", "noor.salman@marshals.test");
             harness.Type("Password", "noor123");
             harness.Type("Confirm Password", "noor124");
+            harness.Type("Email Address", "");
+            harness.Tap("Create Account");
+            Assert.Contains("Missing Information.", harness.Alerts.Last());
+
+            harness.Type("Email Address", "noor.salman@marshals.test");
             harness.Tap("Create Account");
             Assert.Contains("Password Don't Match Confrim Password.", harness.Alerts.Last());
 

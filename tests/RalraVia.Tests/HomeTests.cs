@@ -54,7 +54,7 @@ namespace RalraVia.Tests
         {
             var harness = Harness.LoggedIn("880101001", "senior1");
             var rest = new RestService();
-            var before = rest.GetTotalSignInByEvent(12, "880101001").Result;
+            var before = rest.GetTotalSignInByEvent(12, "920303003").Result;
             harness.Tap("button Sign-In");
             Assert.Contains("Please Select Event.", harness.Alerts.Last());
 
@@ -62,21 +62,23 @@ namespace RalraVia.Tests
             harness.Tap("button Sign-In");
             Assert.Contains("Please Select Enter CPR Number.", harness.Alerts.Last());
             harness.Tap("QrIconBlack");
-            harness.Phone.Do("scan 950404004");
-            Assert.Contains("entry (License ID / CPR Number): 950404004", harness.Phone.Render());
+            harness.Phone.Do("scan 990606006");
+            Assert.Contains("entry (License ID / CPR Number): 990606006", harness.Phone.Render());
 
             harness.Tap("button Sign-In");
             Assert.IsType<ConfirmSignInModal>(harness.Top);
-            Assert.Contains("Noor Salman", harness.Phone.Render());
+            Assert.Contains("Yusuf Ali", harness.Phone.Render());
             harness.Tap("button Confirm");
 
             var home = Assert.IsType<MainPage>(harness.Top);
             Assert.Equal("", ((MainPageViewModel)home.BindingContext).CPR);
-            Assert.Equal(before + 1, rest.GetTotalSignInByEvent(12, "880101001").Result);
-
-            harness.Type("License ID / CPR Number", "950404004");
+            Assert.Equal(before + 1, rest.GetTotalSignInByEvent(12, "920303003").Result);
             harness.Tap("button Sign-In");
-            Assert.Contains("CPR/License Number 950404004 Exist", harness.Alerts.Last());
+            Assert.Contains("Please Select Enter CPR Number.", harness.Alerts.Last());
+
+            harness.Type("License ID / CPR Number", "990606006");
+            harness.Tap("button Sign-In");
+            Assert.Contains("CPR/License Number 990606006 Exist", harness.Alerts.Last());
             harness.Type("License ID / CPR Number", "999");
             harness.Tap("button Sign-In");
             Assert.Contains("CPR/License Number 999 Not Found", harness.Alerts.Last());

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using RalraVia.ViewModels;
 using RalraVia.Views;
@@ -25,16 +26,18 @@ namespace RalraVia.Tests
             harness.Type("(Flag Point Number", "2");
             harness.Type("(Description", "Car 12 spun at turn 3");
 
+            var year = DateTime.Now.Year;
             harness.Tap("entryIconCal");
-            Assert.IsType<SelectDateModalPage>(harness.Top);
-            harness.Phone.Do($"pick {harness.Number("picker")} Mar 05 2001");
+            Assert.IsType<SelectDate2ModalPage>(harness.Top);
+            Assert.Throws<ArgumentException>(() => harness.Phone.Do($"pick {harness.Number("picker")} Feb 14 {year - 20}"));
+            harness.Phone.Do($"pick {harness.Number("picker")} Feb 14 {year}");
             harness.Tap("button Select");
             harness.Tap("entryIconTime");
-            harness.Phone.Do($"pick {harness.Number("picker")} 14 30");
+            harness.Phone.Do($"pick {harness.Number("picker")} 14 35");
             harness.Tap("button Select");
             var screen = harness.Phone.Render();
-            Assert.Contains("): 05-Mar-2001", screen);
-            Assert.Contains("(Time): 14:30", screen);
+            Assert.Contains($"): 14-Feb-{year}", screen);
+            Assert.Contains("(Time): 14:35", screen);
 
             harness.Tap("Add Drawing");
             Assert.IsType<DrawIncidentPage>(harness.Top);
@@ -45,11 +48,14 @@ namespace RalraVia.Tests
             harness.Tap("SUBMIT");
             Assert.Contains("Report Sent.", harness.Alerts.Last());
             Assert.IsType<IncidentReports>(harness.Top);
-            Assert.Contains("Club Sprint Series Round 1", harness.Phone.Render());
+            Assert.Contains($"Club Sprint Series Round 1 | Sector Number: 5 | Point Number: 2 | Time:  02:35 PM | 14 | Feb | {year}", harness.Phone.Render());
 
             harness.Tap("button VIEW");
             Assert.IsType<ViewIncidentReportPage>(harness.Top);
-            Assert.Contains("Car 12 spun at turn 3", harness.Phone.Render());
+            screen = harness.Phone.Render();
+            Assert.Contains("Car 12 spun at turn 3", screen);
+            Assert.Contains($": 14-Feb-{year}", screen);
+            Assert.Contains("(Time): 14:35", screen);
 
             harness.Phone.Do("back");
             harness.Answers.Enqueue("OK");

@@ -95,20 +95,26 @@ namespace RalraVia.Tests
         }
 
         [Fact]
-        public void TheSignInPageSignsAMarshalInOnce()
+        public void TheSignInPageSignsAMarshalInOnceAndBackShowsTheNewTotal()
         {
             var harness = SeniorWithTodaysEvent();
+            var total = ((MainPageViewModel)harness.Top.BindingContext).TotalSignIn;
             harness.Tap("burgerIcon");
-            harness.Tap("MY ID");
+            harness.Tap("MY EVENTS");
             harness.Tap("toolbar Sign In");
             Assert.IsType<SignInPage>(harness.Top);
 
-            harness.Type("License / CPR Number", "L-1006");
+            harness.Type("License / CPR Number", "L-1004");
             harness.Tap("SUBMIT");
-            Assert.Contains("CPR/License L-1006 Added", harness.Alerts.Last());
-            harness.Type("License / CPR Number", "990606006");
+            Assert.Contains("CPR/License L-1004 Added", harness.Alerts.Last());
+            harness.Type("License / CPR Number", "950404004");
             harness.Tap("SUBMIT");
-            Assert.Contains("990606006 Exist", harness.Alerts.Last());
+            Assert.Contains("950404004 Exist", harness.Alerts.Last());
+
+            harness.Phone.Do("back");
+            harness.Phone.Do("back");
+            Assert.IsType<MainPage>(harness.Top);
+            Assert.Equal(total + 1, ((MainPageViewModel)harness.Top.BindingContext).TotalSignIn);
         }
     }
 }

@@ -15,7 +15,7 @@ namespace RalraVia.ViewModels
 {
     /// <summary>
     /// A new incident report: its fields, the date and time from their popups and the drawing
-    /// from the drawing pad; Submit sends it for the logged-in marshal.
+    /// from the drawing pad; Submit sends it for the logged-in marshal, the time of day within DateTime.
     /// </summary>
     public class AddIncidentReportPageViewModel : ViewModelBase
     {
@@ -42,7 +42,7 @@ namespace RalraVia.ViewModels
         {
             _restService = restService;
             Title = "Incident Report";
-            CommandShowCal = new DelegateCommand(async () => await NavigationService.NavigateAsync("SelectDateModalPage"));
+            CommandShowCal = new DelegateCommand(async () => await NavigationService.NavigateAsync("SelectDate2ModalPage"));
             CommandShowTime = new DelegateCommand(async () => await NavigationService.NavigateAsync("SelectTimeModalPage"));
             AddDrawingCommand = new DelegateCommand(async () => await NavigationService.NavigateAsync("DrawIncidentPage"));
             CommandSubmit = new DelegateCommand(ExecuteSubmit);
@@ -80,7 +80,7 @@ namespace RalraVia.ViewModels
                     OfficialName = report.OfficialName,
                     SectorNumber = report.SectorNumber,
                     PointNumber = report.PointNumber,
-                    DateTime = report.DateTime,
+                    DateTime = report.DateTime.Date + report.Time.TimeOfDay,
                     Time = report.Time,
                     LapNumber = report.LapNumber,
                     VehiclesNumbers = report.VehiclesNumbers,

@@ -52,9 +52,7 @@ namespace RalraVia.ViewModels
         {
             try
             {
-                // Only empty strings are rejected here; a null CPR or password passes this check
-                // and is sent to the server.
-                if (User.CPR != "" && User.Password != "")
+                if (!string.IsNullOrEmpty(User.CPR) && !string.IsNullOrEmpty(User.Password))
                 {
                     IsBusy = true;
 

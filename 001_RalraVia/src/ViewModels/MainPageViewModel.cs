@@ -200,7 +200,7 @@ namespace RalraVia.ViewModels
         }
         /// <summary>
         /// Signs in the marshal with the entered CPR for the chosen event. It requires a selected
-        /// event and a non-null CPR. An empty string still goes to the service.
+        /// event and a CPR.
         /// </summary>
         private async void SignIn()
         {
@@ -208,7 +208,7 @@ namespace RalraVia.ViewModels
             {
                 if (SelectedEvent != null)
                 {
-                    if (CPR != null)
+                    if (!string.IsNullOrEmpty(CPR))
                     {
                         IsBusy = true;
                         ClsSignInInfo SignInInfo = await _restService.GetMarshalSignInInfo(CPR, SelectedEvent.Id);

@@ -59,9 +59,7 @@ namespace RalraVia.ViewModels
             {
                if(User != null)
                {
-                   // This checks for null only. Empty strings pass, and only the password is
-                   // checked further.
-                   if (User.CPR != null && User.Email != null && User.Password != null && User.ConfirmPassword != null)
+                   if (!string.IsNullOrEmpty(User.CPR) && !string.IsNullOrEmpty(User.Email) && !string.IsNullOrEmpty(User.Password) && !string.IsNullOrEmpty(User.ConfirmPassword))
                    {
                         // Length counts characters, so "abc12" (5) is rejected and "abc123" (6) is
                         // accepted.
