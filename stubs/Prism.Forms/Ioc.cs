@@ -42,7 +42,8 @@ namespace Prism.Ioc
                 return _factories.TryGetValue(type, out var navigation) ? navigation(page) : new PageNavigationService(page);
             if (_factories.TryGetValue(type, out var factory))
                 return factory(page);
-            var constructor = type.GetConstructors().OrderByDescending(c => c.GetParameters().Length).First();
+            // A page is never injected: a NavigationPage is made empty, as Prism makes it.
+            var constructor = type.GetConstructors().Where(c => !c.GetParameters().Any(p => typeof(Page).IsAssignableFrom(p.ParameterType))).OrderByDescending(c => c.GetParameters().Length).First();
             return constructor.Invoke(constructor.GetParameters().Select(p => Resolve(p.ParameterType, page)).ToArray());
         }
     }

@@ -1,5 +1,6 @@
 // Stand-in for Prism.Forms (Prism.Navigation): navigation by registered page name, with
-// parameters and the INavigationAware / IDestructible calls on the pages' view models.
+// parameters and the INavigationAware / IDestructible calls on the pages' view models; an
+// absolute path ("/...") replaces the main page and destroys the pages it held.
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -56,6 +57,7 @@ namespace Prism.Navigation
             }
             var app = Application.Current;
             var from = CurrentPage(app);
+            var old = app.MainPage;
             if (Page == null || name.StartsWith("/"))
                 app.MainPage = page;
             else if (!await PushPopup(page))
@@ -68,6 +70,9 @@ namespace Prism.Navigation
             }
             Aware(from)?.OnNavigatedFrom(parameters);
             Aware(target)?.OnNavigatedTo(parameters);
+            if (old != null && app.MainPage != old)
+                foreach (var gone in old is NavigationPage stack ? stack.Navigation.NavigationStack.ToList() : new List<Page> { old })
+                    (gone.BindingContext as IDestructible)?.Destroy();
         }
 
         public async Task GoBackAsync(INavigationParameters parameters = null)

@@ -1,4 +1,5 @@
 using System.Linq;
+using RalraVia.Models;
 using RalraVia.ViewModels;
 using RalraVia.Views;
 using Xamarin.Forms;
@@ -30,10 +31,16 @@ namespace RalraVia.Tests
             Assert.IsType<LoginPage>(harness.Top);
             Assert.False(Stored("900202002").LoggedIn);
             Assert.Null(Application.Current.Properties["CPR"]);
+            harness.Phone.Do("back");
+            Assert.IsType<LoginPage>(harness.Top);
 
+            App.Database.DeleteItemAsync(App.Database.GetItemsAsync<TblMarshalImage>().Result.Single(i => i.CPR == "900202002")).Wait();
             harness.LogIn("900202002", "marshal2");
             Assert.IsType<MainPage>(harness.Top);
             Assert.True(Stored("900202002").LoggedIn);
+            Assert.Single(App.Database.GetItemsAsync<TblMarshalImage>().Result, i => i.CPR == "900202002");
+            // The login request returns to the main thread while the service answers.
+            Assert.False(new RestService().AuthUser(new ClsUserAccount { CPR = "900202002", Password = "marshal2" }).IsCompleted);
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Prism.Navigation;
 using RalraVia.ViewModels;
 using RalraVia.Views;
 using Xunit;
@@ -56,6 +57,12 @@ namespace RalraVia.Tests
             harness.Phone.Do("tap " + harness.Number("Winter Endurance Cup Round 2"));
             Assert.IsType<MinByMinPDFPage>(harness.Top);
             Assert.Matches(@"pdf viewer [1-9]\d* bytes", harness.Phone.Render());
+
+            var pdf = (MinByMinPDFPageViewModel)harness.Top.BindingContext;
+            var busyWhileLoading = false;
+            harness.Phone.Run(() => { pdf.OnNavigatedTo(new NavigationParameters { { "minByMin", pdf.MinByMin } }); busyWhileLoading = pdf.IsBusy; });
+            Assert.True(busyWhileLoading);
+            Assert.False(pdf.IsBusy);
 
             Assert.Contains("[browser] http://marshals.example/api/iCalendar/1", Harness.Printed(() => harness.Tap("toolbar Add Calendar")));
         }

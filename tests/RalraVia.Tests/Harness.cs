@@ -2,11 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using MarshalApi;
 using static RalraVia.Models.MarshalAppTables;
 using AndroidDevice;
 using Xamarin.Forms;
 using Xunit;
+using ZXing.Net.Mobile.Forms;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -96,6 +98,16 @@ namespace RalraVia.Tests
             Console.SetOut(printed);
             try { action(); } finally { Console.SetOut(output); }
             return printed.ToString();
+        }
+
+        /// <summary>The scanner on top reads the code twice before the main thread runs, as a camera does over two frames.</summary>
+        public void ScanTwice(string code)
+        {
+            var read = (ZXingScannerPage.ScanResultDelegate)typeof(ZXingScannerPage).GetField(nameof(ZXingScannerPage.OnScanResult), BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Top);
+            var result = new ZXing.Result(code, null, null, ZXing.BarcodeFormat.QR_CODE);
+            read(result);
+            read(result);
+            Phone.Run(() => { });
         }
 
         public void LogIn(string cpr, string password)

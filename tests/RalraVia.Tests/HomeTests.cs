@@ -62,7 +62,8 @@ namespace RalraVia.Tests
             harness.Tap("button Sign-In");
             Assert.Contains("Please Select Enter CPR Number.", harness.Alerts.Last());
             harness.Tap("QrIconBlack");
-            harness.Phone.Do("scan 990606006");
+            harness.ScanTwice("990606006");
+            Assert.IsType<MainPage>(harness.Top);
             Assert.Contains("entry (License ID / CPR Number): 990606006", harness.Phone.Render());
 
             harness.Tap("button Sign-In");

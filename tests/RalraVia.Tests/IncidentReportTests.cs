@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using RalraVia.ViewModels;
 using RalraVia.Views;
@@ -62,6 +63,28 @@ namespace RalraVia.Tests
             harness.Tap("button DELETE");
             Assert.Contains("Report Deleted.", harness.Alerts.Last());
             Assert.DoesNotContain("Club Sprint Series Round 1", harness.Phone.Render());
+        }
+
+        [Fact]
+        public void TheDateIsPickedInThePhonesLanguage()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("zh-CN");
+            try
+            {
+                var harness = Harness.LoggedIn("920303003", "marshal3", "INCIDENT REPORT");
+                harness.Tap("Add New Report");
+                harness.Tap("entryIconCal");
+                var year = DateTime.Now.Year;
+                harness.Phone.Do($"pick {harness.Number("picker")} 二月 14 {year}");
+                harness.Phone.Do($"pick {harness.Number("picker")} 四月 14 {year}");
+                harness.Tap("button Select");
+                Assert.Equal(new DateTime(year, 4, 14), ((AddIncidentReportPageViewModel)harness.Top.BindingContext).IncidentReport.DateTime);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]

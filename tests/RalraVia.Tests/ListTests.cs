@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using RalraVia.Models;
 using RalraVia.ViewModels;
@@ -46,6 +47,35 @@ namespace RalraVia.Tests
         }
 
         [Fact]
+        public void TodaysListsAndGroupsLoadInAnotherLanguage()
+        {
+            SignedIn("970505005");
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
+            try
+            {
+                var harness = SeniorWithTodaysEvent();
+                harness.Tap("button View List");
+                Assert.Contains("Huda Jaber | License Number: L-1005", harness.Phone.Render());
+                harness.Tap("toolbar Groups");
+                Assert.Contains("Group Name: Sector 3", harness.Phone.Render());
+
+                harness.Phone.Do("back");
+                harness.Phone.Do("back");
+                harness.Tap("burgerIcon");
+                harness.Tap("MY ID");
+                harness.Tap("toolbar Sign Out");
+                harness.Tap("button View List");
+                Assert.IsType<SignOutListPage>(harness.Top);
+                Assert.DoesNotContain(harness.Alerts, a => a.Contains("Error"));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void OnlyAnAdminOpensTheGroupsAndOnlyWithAnEventChosen()
         {
             var harness = Harness.LoggedIn("920303003", "marshal3");
@@ -80,7 +110,8 @@ namespace RalraVia.Tests
             harness.Tap("SUBMIT");
             Assert.Contains("Error Adding Record.", harness.Alerts.Last());
             harness.Tap("SCAN BARCODE");
-            harness.Phone.Do("scan 970505005");
+            harness.ScanTwice("970505005");
+            Assert.IsType<SignOutPage>(harness.Top);
             harness.Tap("SUBMIT");
             Assert.Contains("CPR/License 970505005 Added", harness.Alerts.Last());
             harness.Type("License / CPR Number", "970505005");
@@ -107,7 +138,9 @@ namespace RalraVia.Tests
             harness.Type("License / CPR Number", "L-1004");
             harness.Tap("SUBMIT");
             Assert.Contains("CPR/License L-1004 Added", harness.Alerts.Last());
-            harness.Type("License / CPR Number", "950404004");
+            harness.Tap("SCAN BARCODE");
+            harness.ScanTwice("950404004");
+            Assert.IsType<SignInPage>(harness.Top);
             harness.Tap("SUBMIT");
             Assert.Contains("950404004 Exist", harness.Alerts.Last());
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Prism.Navigation;
 using RalraVia.Models;
@@ -18,10 +19,14 @@ namespace RalraVia.Tests
             var marshals = (MyMarshalsListPageViewModel)harness.Top.BindingContext;
             Assert.Equal(new[] { "Huda Jaber", "Noor Salman", "Sara Ahmed" }, marshals.MyMarshalsList.Select(m => m.FullName));
 
+            var mainThread = Environment.CurrentManagedThreadId;
+            var threads = new List<int>();
+            marshals.PropertyChanged += (sender, e) => { if (e.PropertyName == nameof(marshals.MyMarshalsList)) threads.Add(Environment.CurrentManagedThreadId); };
             harness.Type("search (Search Marshal)", "sa");
             harness.Tap("search (Search Marshal)");
             harness.WaitFor(() => marshals.MyMarshalsList.Count == 1);
             Assert.Equal("Sara Ahmed", marshals.MyMarshalsList.Single().FullName);
+            Assert.Equal(new[] { mainThread }, threads);
 
             harness.Tap("button CLEAR");
             Assert.Equal(3, marshals.MyMarshalsList.Count);

@@ -50,6 +50,9 @@ namespace RalraVia.Tests
 
             Assert.Equal("Not Signed In", (await rest.PostMarshalSignOutAsync(new ClsMarshalsSignOut { CPR = "L-1002", EventId = today.Id, SignOutDateTime = DateTime.Now })).Status);
             Assert.Equal("Sara Ahmed", (await rest.GetMarshalSignInInfo("900202002", today.Id)).FullName);
+            var unknown = rest.PostMarshalSignInAsync(new ClsMarshalsSignIn { CPR = "123", EventId = today.Id, SignInDateTime = DateTime.Now });
+            Assert.False(unknown.IsCompleted);
+            Assert.Equal("Not Found", (await unknown).Status);
             Assert.Equal("Added", (await rest.PostMarshalSignInAsync(new ClsMarshalsSignIn { CPR = "900202002", EventId = today.Id, SignInDateTime = DateTime.Now })).Status);
             Assert.Equal("Exist", (await rest.PostMarshalSignInAsync(new ClsMarshalsSignIn { CPR = "900202002", EventId = today.Id, SignInDateTime = DateTime.Now })).Status);
             Assert.Equal("Exist", (await rest.GetMarshalSignInInfo("900202002", today.Id)).Status);

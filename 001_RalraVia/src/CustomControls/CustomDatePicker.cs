@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
+using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -100,8 +101,8 @@ namespace RalraVia.CustomControls
                             ObservableCollection<object> day = new ObservableCollection<object>();
 
                             // Months maps the three-letter label back to the full name, which is
-                            // parsed to a month number from 1 to 12.
-                            int monthNo = DateTime.ParseExact(Months[((System.Collections.IList)e.NewValue)[0].ToString()], "MMMM", CultureInfo.InvariantCulture).Month;
+                            // parsed in the same culture to a month number from 1 to 12.
+                            int monthNo = DateTime.ParseExact(Months[((System.Collections.IList)e.NewValue)[0].ToString()], "MMMM", CultureInfo.CurrentCulture).Month;
 
 
                             int yearNo;
@@ -194,15 +195,14 @@ namespace RalraVia.CustomControls
                 {
                     // Two months may share a three-letter prefix in some cultures. ContainsKey
                     // keeps Add from throwing, but Month still gets both labels.
-                    if (!Months.ContainsKey(CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(MonthsNumber).Substring(0, 3)))
+                    if (!Months.ContainsKey(string.Concat(CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(MonthsNumber).Take(3))))
                     {
-                        Months.Add(CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(MonthsNumber).Substring(0, 3),
+                        Months.Add(string.Concat(CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(MonthsNumber).Take(3)),
                         CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(MonthsNumber));
                     }
 
-                    // A month name shorter than three characters makes Substring throw. The catch
-                    // reports it, Date stays empty, and UpdateDays then does nothing.
-                    Month.Add(CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(MonthsNumber).Substring(0, 3));
+                    // A month name shorter than three characters, such as "1月", is its own label.
+                    Month.Add(string.Concat(CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(MonthsNumber).Take(3)));
                 }
 
                 // Ages 17 to 70 only, with an exclusive upper bound. For example, in 2024 this

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
+using System.Linq;
 
 using Microsoft.AppCenter.Crashes;
 using Xamarin.Forms;
@@ -103,8 +104,8 @@ namespace RalraVia.CustomControls
                             ObservableCollection<object> day = new ObservableCollection<object>();
 
                             // Months maps the three-letter label back to the full name, which is
-                            // parsed to a month number from 1 to 12.
-                            int monthNo = DateTime.ParseExact(Months[((System.Collections.IList)e.NewValue)[0].ToString()], "MMMM", CultureInfo.InvariantCulture).Month;
+                            // parsed in the same culture to a month number from 1 to 12.
+                            int monthNo = DateTime.ParseExact(Months[((System.Collections.IList)e.NewValue)[0].ToString()], "MMMM", CultureInfo.CurrentCulture).Month;
 
 
                             int yearNo;
@@ -196,13 +197,13 @@ namespace RalraVia.CustomControls
                 {
                     // Two months may share a three-letter prefix in some cultures. ContainsKey
                     // keeps Add from throwing, but Month still gets both labels.
-                    if (!Months.ContainsKey(CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(MonthsNumber).Substring(0, 3)))
+                    if (!Months.ContainsKey(string.Concat(CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(MonthsNumber).Take(3))))
                     {
-                        Months.Add(CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(MonthsNumber).Substring(0, 3),
+                        Months.Add(string.Concat(CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(MonthsNumber).Take(3)),
                         CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(MonthsNumber));
                     }
 
-                    Month.Add(CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(MonthsNumber).Substring(0, 3));
+                    Month.Add(string.Concat(CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(MonthsNumber).Take(3)));
                 }
 
                 // Only the current year is offered, so in practice only a month change rebuilds

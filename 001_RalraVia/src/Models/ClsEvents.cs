@@ -65,7 +65,7 @@ namespace RalraVia.Models
 
                 // Across days in one month: "3 to 5 MMM yyyy". Across months: "30 MMM to 2 MMM
                 // yyyy". Same day: "dd MMM yyyy".
-                if (EndDateTime.Value.Day != StartDateTime.Value.Day)
+                if (EndDateTime.Value.Date != StartDateTime.Value.Date)
                 {
 
                     if(EndDateTime.Value.Month == StartDateTime.Value.Month)

@@ -52,9 +52,9 @@ namespace RalraVia.Models
             {
                 get
                 {
-                    // Any round other than "NA" gets the " Round " suffix; "NA" gives the bare
-                    // event name.
-                    if (RoundName != "NA")
+                    // Any round other than "NA", "Testing" or "Test" gets the " Round " suffix;
+                    // those give the bare event name.
+                    if (RoundName != "NA" && RoundName != "Testing" && RoundName != "Test")
                     {
                         return EventName + " Round " + RoundName;
                     }

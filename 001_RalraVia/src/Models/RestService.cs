@@ -56,7 +56,7 @@ namespace RalraVia.Models
             try
             {
                 var content = JsonConvert.SerializeObject(user);
-                HttpResponseMessage result = client.PostAsync("UserAuthMarshalApp", new StringContent(content, Encoding.UTF8, "application/json")).Result;
+                HttpResponseMessage result = await client.PostAsync("UserAuthMarshalApp", new StringContent(content, Encoding.UTF8, "application/json")).ConfigureAwait(false);
 
                 if (result.IsSuccessStatusCode)
                 {
@@ -118,7 +118,7 @@ namespace RalraVia.Models
             try
             {
                 var content = JsonConvert.SerializeObject(UserAccount);
-                HttpResponseMessage result = client.PostAsync("PostUserAccount", new StringContent(content, Encoding.UTF8, "application/json")).Result;
+                HttpResponseMessage result = await client.PostAsync("PostUserAccount", new StringContent(content, Encoding.UTF8, "application/json")).ConfigureAwait(false);
 
                 if (result.IsSuccessStatusCode)
                 {
@@ -267,14 +267,14 @@ namespace RalraVia.Models
         #region MarshalSignIn
 
         /// <summary>
-        /// No culture is passed to the "dd-MMM-yyyy" format, so the month abbreviation follows the
-        /// device's current culture. The server sees a two-digit day, the localized short month
-        /// name and a four-digit year, joined by hyphens. The overloads below take the date as a
-        /// string the caller has already formatted.
+        /// The date goes in the "dd-MMM-yyyy" format of the invariant culture, whatever the
+        /// device's language: a two-digit day, the English short month name and a four-digit year,
+        /// joined by hyphens. The overloads below take the date as a string the caller has already
+        /// formatted.
         /// </summary>
         public async Task<List<ClsSignInDetail>> GetMarshalsSignInGroupsList(int EventId, DateTime Date)
         {
-            var uri = "GetMarshalsSignInInfoListByEventIdPerGroupDate/" + EventId.ToString() + "/" + Date.ToString("dd-MMM-yyyy");
+            var uri = "GetMarshalsSignInInfoListByEventIdPerGroupDate/" + EventId.ToString() + "/" + Date.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture);
 
             try
             {
@@ -481,7 +481,7 @@ namespace RalraVia.Models
             try
             {
                 var content = JsonConvert.SerializeObject(item);
-                HttpResponseMessage result = client.PostAsync("UpdateProfileMarshalApp", new StringContent(content, Encoding.UTF8, "application/json")).Result;
+                HttpResponseMessage result = await client.PostAsync("UpdateProfileMarshalApp", new StringContent(content, Encoding.UTF8, "application/json")).ConfigureAwait(false);
 
                 if (result.IsSuccessStatusCode)
                 {
@@ -574,7 +574,7 @@ namespace RalraVia.Models
             try
             {
                 var content = JsonConvert.SerializeObject(item);
-                HttpResponseMessage result = client.PostAsync("IncidentReports", new StringContent(content, Encoding.UTF8, "application/json")).Result;
+                HttpResponseMessage result = await client.PostAsync("IncidentReports", new StringContent(content, Encoding.UTF8, "application/json")).ConfigureAwait(false);
 
                 if (result.IsSuccessStatusCode)
                 {
@@ -607,7 +607,7 @@ namespace RalraVia.Models
             try
             {
                 var content = JsonConvert.SerializeObject(item);
-                HttpResponseMessage result = client.PostAsync("UpdateIncidentReports", new StringContent(content, Encoding.UTF8, "application/json")).Result;
+                HttpResponseMessage result = await client.PostAsync("UpdateIncidentReports", new StringContent(content, Encoding.UTF8, "application/json")).ConfigureAwait(false);
 
                 if (result.IsSuccessStatusCode)
                 {
@@ -692,7 +692,7 @@ namespace RalraVia.Models
             try
             {
                 var content = JsonConvert.SerializeObject(item);
-                HttpResponseMessage result = client.PostAsync("MarshalsSignIns", new StringContent(content, Encoding.UTF8, "application/json")).Result;
+                HttpResponseMessage result = await client.PostAsync("MarshalsSignIns", new StringContent(content, Encoding.UTF8, "application/json")).ConfigureAwait(false);
 
                 if (result.IsSuccessStatusCode)
                 {
@@ -717,7 +717,7 @@ namespace RalraVia.Models
             try
             {
                 var content = JsonConvert.SerializeObject(item);
-                HttpResponseMessage result = client.PostAsync("MarshalsSignOuts", new StringContent(content, Encoding.UTF8, "application/json")).Result;
+                HttpResponseMessage result = await client.PostAsync("MarshalsSignOuts", new StringContent(content, Encoding.UTF8, "application/json")).ConfigureAwait(false);
 
                 if (result.IsSuccessStatusCode)
                 {
@@ -811,7 +811,7 @@ namespace RalraVia.Models
             try
             {
                 var content = JsonConvert.SerializeObject(item);
-                HttpResponseMessage result = client.PostAsync("PostLogisticCallIncRepApp", new StringContent(content, Encoding.UTF8, "application/json")).Result;
+                HttpResponseMessage result = await client.PostAsync("PostLogisticCallIncRepApp", new StringContent(content, Encoding.UTF8, "application/json")).ConfigureAwait(false);
 
                 if (result.IsSuccessStatusCode)
                 {

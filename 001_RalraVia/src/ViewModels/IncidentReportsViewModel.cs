@@ -304,9 +304,9 @@ namespace RalraVia.ViewModels
                         var Save = await App.Database.SaveItemAsync(user);
                         if (Save == 1)
                         {
-                            // The third argument asks Prism for modal navigation to the login
-                            // page.
-                            await NavigationService.NavigateAsync("LoginPage", null, true);
+                            // The absolute path replaces the whole navigation stack with the
+                            // login page.
+                            await NavigationService.NavigateAsync("/NavigationPage/LoginPage");
                         }
                     }
                 }

@@ -102,22 +102,29 @@ namespace RalraVia.ViewModels
                                 {
                                     Id = user.Id,
                                     CPR = user.CPR,
-                                    Email = user.Email,
+                                    Email = login.Email,
                                     LoggedIn = true
                                 };
 
                                 var result2 = await App.Database.SaveItemAsync(_user);
 
-                                // If no image row exists for this CPR, reading mrImage.Id throws
-                                // and the login ends in the catch.
+                                // If no image row exists for this CPR, one is inserted as on a
+                                // first login.
                                 var mrImage = await _localService.GetProfileImage(login.CPR);
-                                var _mrImage = new Models.MarshalAppTables.TblMarshalImage
+                                if (mrImage == null)
                                 {
-                                    Id = mrImage.Id,
-                                    CPR = mrImage.CPR,
-                                    imgURL = login.Profile.PhotoUrl
-                                };
-                                var result3 = await App.Database.SaveItemAsync(_mrImage);
+                                    await _localService.InsertMarshalImage(new Models.MarshalAppTables.TblMarshalImage { CPR = login.CPR, imgURL = login.Profile.PhotoUrl });
+                                }
+                                else
+                                {
+                                    var _mrImage = new Models.MarshalAppTables.TblMarshalImage
+                                    {
+                                        Id = mrImage.Id,
+                                        CPR = mrImage.CPR,
+                                        imgURL = login.Profile.PhotoUrl
+                                    };
+                                    var result3 = await App.Database.SaveItemAsync(_mrImage);
+                                }
 
 
                                 // Only the account save result decides success; result3 is not

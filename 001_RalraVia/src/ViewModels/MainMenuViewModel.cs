@@ -74,7 +74,7 @@ namespace RalraVia.ViewModels
                             var Save = await App.Database.SaveItemAsync(user);
                             if (Save == 1)
                             {
-                                await NavigationService.NavigateAsync("LoginPage", null, true);
+                                await NavigationService.NavigateAsync("/NavigationPage/LoginPage");
                             }
                             
                         }

@@ -136,6 +136,7 @@ namespace RalraVia.ViewModels
         #region Services
         private readonly IRestService _restService;
         private readonly ILocalService _localService;
+        private Timer timer;
         #endregion
 
         #region Commands
@@ -363,7 +364,7 @@ namespace RalraVia.ViewModels
         }
         /// <summary>
         /// Runs on every arrival at the page. Each visit reloads the profile, the senior flag, the
-        /// countdown and today's events, then starts another timer.
+        /// countdown and today's events, then starts the countdown timer.
         /// </summary>
         public override async void OnNavigatedTo(INavigationParameters parameters)
         {
@@ -404,15 +405,19 @@ namespace RalraVia.ViewModels
                 {
                     if (Countdown.ComingEvents != null)
                     {
-                        // An empty ComingEvents list changes neither coming-event flag and leaves
-                        // the old list on screen. Only a null list shows the "not available"
-                        // state.
+                        // An empty ComingEvents list shows the "not available" state, as a null
+                        // list does.
                         if (Countdown.ComingEvents.Count > 0)
                         {
                             IsComingEventAvailable = true;
                             IsComingEventNotAvailable = false;
                             ComingEventsList.Clear();
                             ComingEventsList.AddRange(Countdown.ComingEvents, NotifyCollectionChangedAction.Add);
+                        }
+                        else
+                        {
+                            IsComingEventAvailable = false;
+                            IsComingEventNotAvailable = true;
                         }
                     }
                     else
@@ -453,11 +458,14 @@ namespace RalraVia.ViewModels
                     IsEventSelected = false;
                     NoEventSelected = true;
                 }
-                // A new Timer is created on every navigation and never stopped or unsubscribed, so
-                // returning to this page adds another one-second handler.
-                Timer timer = new Timer();
-                timer.Interval = 1000;
-                timer.Elapsed += Timer_Elapsed;
+                // The one-second timer is made on the first visit only; a return to this page
+                // starts the same timer again, and Destroy releases it.
+                if (timer == null)
+                {
+                    timer = new Timer();
+                    timer.Interval = 1000;
+                    timer.Elapsed += Timer_Elapsed;
+                }
                 timer.Start();
                 IsBusy = false;
             }
@@ -472,9 +480,14 @@ namespace RalraVia.ViewModels
             }
         }
 
+        public override void Destroy()
+        {
+            timer?.Dispose();
+        }
+
         /// <summary>
         /// Ends the session: clears the stored CPR and marks the single logged-in account row as
-        /// logged out, then opens the login page modally.
+        /// logged out, then opens the login page in place of the whole navigation stack.
         /// </summary>
         private async void ExecuteLogout()
         {
@@ -498,7 +511,7 @@ namespace RalraVia.ViewModels
                         // Otherwise the CPR is already cleared, but the user stays on this page.
                         if (isSaved == 1)
                         {
-                            await NavigationService.NavigateAsync("LoginPage", useModalNavigation: true, animated: true);
+                            await NavigationService.NavigateAsync("/NavigationPage/LoginPage");
                         }
                     }
                 }

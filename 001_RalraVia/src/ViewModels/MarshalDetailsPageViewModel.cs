@@ -117,9 +117,8 @@ namespace RalraVia.ViewModels
                 // A blank profile is set first, so the page binds to empty fields until the
                 // parameter is applied and Call has a non-null Profile.
                 Profile = new Models.ClsMarshalProfile();
-                // Unlike the home page, this reads the CPR property without a null check, so it
-                // needs a signed-in marshal.
-                Models.ClsStatus range = await _restService.CheckIfMarshalIsSenior(Application.Current.Properties["CPR"].ToString());
+                // With no signed-in marshal the senior check answers "Error", so IsSenior is false.
+                Models.ClsStatus range = await _restService.CheckIfMarshalIsSenior(Application.Current.Properties["CPR"]?.ToString());
                 if (range.Status == "Is Senior")
                 {
                     IsSenior = true;
@@ -140,8 +139,6 @@ namespace RalraVia.ViewModels
                     IsEventSelected = false;
                     NoEventSelected = true;
                 }
-                // The parameter is read last, so any failure in the senior check stops it from
-                // being applied and the page keeps the blank profile.
                 // A marshal tapped in a sign-in or sign-out list comes with its CPR only; the full profile is asked for.
                 var cpr = (parameters["marshal"] as Models.ClsMarshalsSignInInfo)?.CPR ?? (parameters["marshal"] as Models.ClsMarshalsSignOutInfo)?.CPR;
                 Models.ClsMarshalProfile parameter = parameters["marshal"] as Models.ClsMarshalProfile ?? (cpr != null ? await _restService.GetMarshalProfile(cpr) : null);

@@ -93,11 +93,11 @@ namespace RalraVia.ViewModels
                 {
                     MinByMin = minByMin;
 
-                    // The download is synchronous, so the page waits on the whole file before the
-                    // viewer gets a stream; a failed download drops to the catch and shows the
-                    // error alert.
-                    WebClient wc = new WebClient();
-                    PDFDocumentStream = new MemoryStream(wc.DownloadData(MinByMin.PdfUrl));
+                    // The viewer gets a stream once the whole file has arrived; meanwhile the busy
+                    // indicator shows. A failed download drops to the catch and shows the error
+                    // alert.
+                    using (WebClient wc = new WebClient())
+                        PDFDocumentStream = new MemoryStream(await wc.DownloadDataTaskAsync(MinByMin.PdfUrl));
                 }
                 IsBusy = false;
 

@@ -145,7 +145,7 @@ namespace RalraVia.ViewModels
                         var isSaved = await App.Database.SaveItemAsync<TblUsersAccount>(usersAccounts);
                         if (isSaved == 1)
                         {
-                            await NavigationService.NavigateAsync("LoginPage", useModalNavigation: true, animated: true);
+                            await NavigationService.NavigateAsync("/NavigationPage/LoginPage");
                         }
                     }
                 }

@@ -283,7 +283,7 @@ namespace RalraVia.ViewModels
                         if (userRes == 1)
                         {
                             // Navigate to LoginPage
-                            await NavigationService.NavigateAsync("LoginPage", null, true, true);
+                            await NavigationService.NavigateAsync("/NavigationPage/LoginPage");
                         }
                     }
                 }

@@ -29,6 +29,7 @@ namespace RalraVia.ViewModels
         public bool _noEventSelected;
         public int _totalSignIn;
         private ICommand _searchCommand;
+        private string _searchText;
         private readonly IRestService _restService;
         private readonly ILocalService _localService;
         public string ProfileImage { get => _profileImage; set => SetProperty(ref _profileImage, value); }
@@ -46,6 +47,7 @@ namespace RalraVia.ViewModels
                 {
                     try
                     {
+                        _searchText = text;
                         // A null text reloads the whole list sorted by full name.
                         if (text == null)
                         {
@@ -56,11 +58,12 @@ namespace RalraVia.ViewModels
                         }
                         else
                         {
-                            // A non-null text refetches the list on a background task, and the
-                            // result is filtered but not sorted. An empty string matches every
+                            // A non-null text refetches the list on the main thread, and the
+                            // result is filtered but not sorted; a result that arrives after a
+                            // newer search or clear is dropped. An empty string matches every
                             // marshal, because every name starts with "". Failures here reach only
-                            // the inner catch, which just clears IsBusy.
-                            Task.Run(async () =>
+                            // the inner catch, which clears IsBusy and reports the error.
+                            Device.BeginInvokeOnMainThread(async () =>
                             {
                                 try
                                 {
@@ -69,12 +72,14 @@ namespace RalraVia.ViewModels
                                     // The name match ignores case and must be a prefix. The ID
                                     // match is a substring test against the lowered text, so "ab"
                                     // finds an ID holding "ab" but not one holding "AB".
-                                    MyMarshalsList = new ObservableRangeCollection<ClsMarshalProfile>(marshalsList.Where(a => a.FullName.ToLower().StartsWith(text.ToLower()) || a.CPR.Contains(text.ToLower())));
+                                    if (text == _searchText)
+                                        MyMarshalsList = new ObservableRangeCollection<ClsMarshalProfile>(marshalsList.Where(a => a.FullName.ToLower().StartsWith(text.ToLower()) || a.CPR.Contains(text.ToLower())));
                                     IsBusy = false;
                                 }
-                                catch (Exception)
+                                catch (Exception ex)
                                 {
                                     IsBusy = false;
+                                    Crashes.TrackError(ex, new Dictionary<string, string> { { nameof(MyMarshalsListPage), nameof(SearchCommand) } });
                                 }
                             });
                         }
@@ -250,13 +255,13 @@ namespace RalraVia.ViewModels
             }
         }
         /// <summary>
-        /// This throws away any search filter and reloads the full list sorted by name. If it
-        /// fails, IsBusy stays true because the catch does not reset it.
+        /// This throws away any search filter and reloads the full list sorted by name.
         /// </summary>
         private async void ClearList()
         {
             try
             {
+                _searchText = null;
                 IsBusy = true;
                 List<ClsMarshalProfile> marshalsList = await _restService.GetMyMarshalsList(Application.Current.Properties["CPR"].ToString());
                 MyMarshalsList = new ObservableRangeCollection<ClsMarshalProfile>(marshalsList.OrderBy(a => a.FullName));
@@ -264,6 +269,7 @@ namespace RalraVia.ViewModels
             }
             catch (Exception ex)
             {
+                IsBusy = false;
                 var attributes = new Dictionary<string, string>()
                 {
                     {nameof(MyMarshalsListPage), nameof(ClearList) }
@@ -295,9 +301,9 @@ namespace RalraVia.ViewModels
                         // For any other count the user stays on this page.
                         if (updateLocal == 1)
                         {
-                            // LoginPage is pushed modally, so returning from it leads back onto
-                            // this page's stack.
-                            await NavigationService.NavigateAsync("LoginPage", useModalNavigation: true, animated: true);
+                            // LoginPage replaces the whole navigation stack, so back does not
+                            // return to this page.
+                            await NavigationService.NavigateAsync("/NavigationPage/LoginPage");
                         }
                     }
                 }

@@ -32,7 +32,9 @@ namespace RalraVia.ViewModels
         {
             if (SelectedDate != null)
             {
-                var date = DateTime.ParseExact(string.Join(" ", SelectedDate), "MMM dd yyyy", CultureInfo.CurrentCulture);
+                // The month column shows the first three letters of the month's name in the phone's language.
+                var month = Array.FindIndex(CultureInfo.CurrentCulture.DateTimeFormat.MonthNames, name => name.StartsWith(SelectedDate[0].ToString(), StringComparison.Ordinal)) + 1;
+                var date = new DateTime(int.Parse(SelectedDate[2].ToString()), month, int.Parse(SelectedDate[1].ToString()));
                 _aggregator.GetEvent<DateSelectedEvent>().Publish(date);
             }
             await NavigationService.GoBackAsync();

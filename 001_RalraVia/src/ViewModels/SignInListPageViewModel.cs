@@ -156,9 +156,9 @@ namespace RalraVia.ViewModels
                 ObservableRangeCollection<ClsMarshalsSignInInfo> _marshals = new ObservableRangeCollection<ClsMarshalsSignInInfo>();
 
                 // The list is requested for today's date in local time, formatted like
-                // "05-Mar-2024"; the stored "CPR" property must already exist, since reading a
-                // missing key throws and lands in the catch.
-                var result = await _restService.GetMarshalsSignInList(SelectedEvent.Id, Application.Current.Properties["CPR"].ToString(), DateTime.Now.ToString("dd-MMM-yyyy"));
+                // "05-Mar-2024" in any language; the stored "CPR" property must already exist,
+                // since reading a missing key throws and lands in the catch.
+                var result = await _restService.GetMarshalsSignInList(SelectedEvent.Id, Application.Current.Properties["CPR"].ToString(), DateTime.Now.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture));
                 // Only the admin flag is guarded by this null check; the loop below still reads
                 // result, so a null result throws and shows the error alert.
                 if (result != null)

@@ -272,10 +272,10 @@ namespace RalraVia.ViewModels
 
                         loginAccount.LoggedIn = false;
                         // Navigation to the login page happens only when exactly one row was
-                        // saved; the third argument requests modal navigation.
+                        // saved; the login page then replaces the whole navigation stack.
                         if (await App.Database.SaveItemAsync<TblUsersAccount>(loginAccount) == 1)
                         {
-                            await NavigationService.NavigateAsync("LoginPage", null, true);
+                            await NavigationService.NavigateAsync("/NavigationPage/LoginPage");
                         }
                     }
                 }

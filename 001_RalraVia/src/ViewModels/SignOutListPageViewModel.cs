@@ -125,9 +125,9 @@ namespace RalraVia.ViewModels
                 var _marshals = new ObservableRangeCollection<ClsMarshalsSignOutInfo>();
                 // Requires SelectedEvent and Application.Current.Properties["CPR"] to be set; if
                 // either is missing the exception is caught below. The date is sent as text in the
-                // "dd-MMM-yyyy" form from the device clock and current culture, so 5 March 2024
-                // becomes "05-Mar-2024" in English.
-                MarshalSignOutVM signOutVM = await _restService.GetMarshalsSignOutList(SelectedEvent.Id, Application.Current.Properties["CPR"].ToString(), DateTime.Now.ToString("dd-MMM-yyyy"));
+                // "dd-MMM-yyyy" form from the device clock and the invariant culture, so 5 March
+                // 2024 becomes "05-Mar-2024" in any language.
+                MarshalSignOutVM signOutVM = await _restService.GetMarshalsSignOutList(SelectedEvent.Id, Application.Current.Properties["CPR"].ToString(), DateTime.Now.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture));
                 if (signOutVM != null)
                 {
                     if (signOutVM.IsSignInAdmin)
@@ -324,9 +324,9 @@ namespace RalraVia.ViewModels
                         // result leaves the user on this page with no message.
                         if (status == 1)
                         {
-                            // Opened modally so the login page covers the current navigation
-                            // stack.
-                            await NavigationService.NavigateAsync("LoginPage", null, useModalNavigation: true, animated: true);
+                            // The login page replaces the whole navigation stack, so back does
+                            // not return to this page.
+                            await NavigationService.NavigateAsync("/NavigationPage/LoginPage");
                         }
                     }
                 }

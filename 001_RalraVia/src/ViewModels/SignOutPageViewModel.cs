@@ -313,7 +313,7 @@ namespace RalraVia.ViewModels
                         // 1.
                         if (await App.Database.SaveItemAsync(logedInuser) == 1)
                         {
-                            await NavigationService.NavigateAsync("LoginPage", null, true, true);
+                            await NavigationService.NavigateAsync("/NavigationPage/LoginPage");
                         }
                     }
                 }

@@ -270,7 +270,7 @@ namespace RalraVia.ViewModels
                         // one row.
                         if (await App.Database.SaveItemAsync(existingUser) == 1)
                         {
-                            await NavigationService.NavigateAsync("LoginPage", null, true, true);
+                            await NavigationService.NavigateAsync("/NavigationPage/LoginPage");
                         }
                     }
                 }

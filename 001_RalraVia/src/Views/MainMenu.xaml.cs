@@ -25,7 +25,7 @@ namespace RalraVia.Views
         ///<summary>
         /// This is passes the menu's data context
         ///</summary>
-        public MainMenuViewModel Menu { get; set; }
+        public MainMenuViewModel Menu { get => (MainMenuViewModel)GetValue(MenuProperty); set => SetValue(MenuProperty, value); }
 
         ///<summary>
         /// This implement menuProperty changes

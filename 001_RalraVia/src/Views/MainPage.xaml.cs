@@ -83,8 +83,11 @@ namespace RalraVia.Views
                 });
 
                 // The handler runs off the UI thread, so the pop and the text update are
-                // marshalled back to the main thread.
+                // marshalled back to the main thread. Only the first result closes the page:
+                // scanning stops, and a code read again meanwhile is ignored.
                 scan.OnScanResult += (result) => {
+                    if (!scan.IsScanning) return;
+                    scan.IsScanning = false;
                     Device.BeginInvokeOnMainThread(async () => {
                         // Pop the page and show the result
                         await Navigation.PopModalAsync();
@@ -129,7 +132,9 @@ namespace RalraVia.Views
         private   void Scan_OnScanResult(Result result)
         {
               // ZXing raises scan results off the UI thread; navigation and control updates must
-              // be marshalled to the main thread.
+              // be marshalled to the main thread. Only the first result closes the scanner.
+              if (!scan.IsScanning) return;
+              scan.IsScanning = false;
               Device.BeginInvokeOnMainThread(async () =>
             {
                 // The scanner page closes before the entry field is filled.

@@ -58,6 +58,11 @@ namespace RalraVia.Views
 
                 //After that, we need to assign an event in order to get back the result of scanning
                 scan.OnScanResult += (result) =>
+                {
+                    // Only the first result closes the scanner: scanning stops, and a code read
+                    // again meanwhile is ignored.
+                    if (!scan.IsScanning) return;
+                    scan.IsScanning = false;
                     Device.BeginInvokeOnMainThread(async () =>
                 {
                     // The scan callback arrives off the UI thread, so closing and updating the
@@ -68,6 +73,7 @@ namespace RalraVia.Views
                     // view model's CPR, so the submit command sees it.
                     txtCPR.Text = result.Text;
                 });
+                };
             }
             catch(Exception ex)
             {

@@ -24,11 +24,17 @@ namespace RalraVia.Views
                 scan.IsScanning = false;
                 await Navigation.PopModalAsync();
             });
-            scan.OnScanResult += (result) => Device.BeginInvokeOnMainThread(async () =>
+            scan.OnScanResult += (result) =>
             {
-                await Navigation.PopModalAsync();
-                txtCPR.Text = result.Text;
-            });
+                // Only the first result closes the scanner; a code read again meanwhile is ignored.
+                if (!scan.IsScanning) return;
+                scan.IsScanning = false;
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    await Navigation.PopModalAsync();
+                    txtCPR.Text = result.Text;
+                });
+            };
             await Navigation.PushModalAsync(scan);
         }
     }
