@@ -234,7 +234,7 @@ namespace RalraVia.ViewModels
                 if (Application.Current.Properties["CPR"] != null)
                 {
                     ProfileImage = App.MarshalPhotoUrl;
-                    var result = await _restService.CheckIfMarshalIsSenior((string)Application.Current.Properties["CPR"].ToString());
+                    var result = await _restService.CheckIfMarshalIsSenior(Application.Current.Properties["CPR"].ToString());
                     // Only the exact status "Is Senior" grants senior options; any other reply
                     // clears them.
                     if (result.Status == "Is Senior")
@@ -265,7 +265,7 @@ namespace RalraVia.ViewModels
                 IsBusy = true;
                 // Unlike the senior check, this call is not guarded by the null check above, so
                 // with a null CPR the ToString call throws and lands in the catch.
-                var result1 = await _restService.GetMyIncidentReportsAsync((string)Application.Current.Properties["CPR"].ToString());
+                var result1 = await _restService.GetMyIncidentReportsAsync(Application.Current.Properties["CPR"].ToString());
                 // An empty result leaves the previous list in place rather than clearing it.
                 if (result1.Count > 0)
                 {

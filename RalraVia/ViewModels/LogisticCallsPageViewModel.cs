@@ -118,7 +118,7 @@ namespace RalraVia.ViewModels
                 {
                     IsBusy = true;
                     ProfileImage = App.MarshalPhotoUrl;
-                    var result = await _restService.CheckIfMarshalIsSenior((string)Application.Current.Properties["CPR"].ToString());
+                    var result = await _restService.CheckIfMarshalIsSenior(Application.Current.Properties["CPR"].ToString());
                     if (result.Status == "Is Senior")
                     {
                         IsSenior = true;
@@ -140,7 +140,7 @@ namespace RalraVia.ViewModels
                         IsEventSelected = false;
                         NoEventSelected = true;
                     }
-                    var result1 = await _restService.GetMyLogisticCalls((string)Application.Current.Properties["CPR"].ToString());
+                    var result1 = await _restService.GetMyLogisticCalls(Application.Current.Properties["CPR"].ToString());
                     // An empty result leaves any previously loaded list in place.
                     if (result1.Count > 0)
                     {                        

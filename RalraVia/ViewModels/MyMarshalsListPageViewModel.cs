@@ -106,7 +106,7 @@ namespace RalraVia.ViewModels
                 {
                     { "marshal", obj }
                 };
-                await NavigationService.NavigateAsync($"{nameof(Views.MarshalDetailsPage)}", parameters);
+                await NavigationService.NavigateAsync(nameof(Views.MarshalDetailsPage), parameters);
             }
             catch (Exception ex)
             {
@@ -212,7 +212,7 @@ namespace RalraVia.ViewModels
                         {
                             { "SelectedEvent", SelectedEvent }
                         };
-                    await NavigationService.NavigateAsync($"{nameof(Views.SignInPage)}", parameters);
+                    await NavigationService.NavigateAsync(nameof(Views.SignInPage), parameters);
                 }
                 else
                 {
@@ -238,7 +238,7 @@ namespace RalraVia.ViewModels
                     {
                         { "SelectedEvent", SelectedEvent }
                     };
-                    await NavigationService.NavigateAsync($"{nameof(Views.SignOutPage)}", parameters);
+                    await NavigationService.NavigateAsync(nameof(Views.SignOutPage), parameters);
                 }
                 else
                 {

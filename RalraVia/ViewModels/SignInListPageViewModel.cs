@@ -125,7 +125,7 @@ namespace RalraVia.ViewModels
                 {
                     NavigationParameters navigationParameters = new NavigationParameters();
                     navigationParameters.Add("SelectedEvent", SelectedEvent);
-                    await NavigationService.NavigateAsync($"SignInDetailPage", navigationParameters);
+                    await NavigationService.NavigateAsync("SignInDetailPage", navigationParameters);
 
                 }
                 else

@@ -91,7 +91,7 @@ namespace RalraVia.ViewModels
                 {
                     NavigationParameters navigationParameters = new NavigationParameters();
                     navigationParameters.Add("SelectedEvent", SelectedEvent);
-                    await NavigationService.NavigateAsync($"SignInPage", navigationParameters);
+                    await NavigationService.NavigateAsync("SignInPage", navigationParameters);
 
                 }
                 else
@@ -119,7 +119,7 @@ namespace RalraVia.ViewModels
                 {
                     NavigationParameters navigationParameters = new NavigationParameters();
                     navigationParameters.Add("SelectedEvent", SelectedEvent);
-                    await NavigationService.NavigateAsync($"SignInListPage", navigationParameters);
+                    await NavigationService.NavigateAsync("SignInListPage", navigationParameters);
 
                 }
                 else
