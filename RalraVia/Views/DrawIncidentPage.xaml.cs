@@ -57,7 +57,7 @@ namespace RalraVia.Views
                     _aggregator.GetEvent<IncidentRepImageEvent>().Publish(rotated.ToPng());
                     // The popup closes only after publishing, so the report screen already holds
                     // the image when it reappears.
-                    await Rg.Plugins.Popup.Extensions.NavigationExtension.PopPopupAsync(null);
+                    await Navigation.PopPopupAsync();
                 }
             }
             catch (Exception exp)
