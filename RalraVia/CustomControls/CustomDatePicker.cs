@@ -73,7 +73,7 @@ namespace RalraVia.CustomControls
                     // Date holds three columns only after PopulateDateCollection succeeded.
                     if (Date.Count == 3)
                     {
-                        bool isange = false;
+                        bool isChanged = false;
 
                         // The first selection, with no old value, changes nothing. A day-only
                         // change also leaves the column as it is.
@@ -84,18 +84,18 @@ namespace RalraVia.CustomControls
 
                                 if (!System.Object.Equals(((System.Collections.IList)e.OldValue)[0], ((System.Collections.IList)e.NewValue)[0]))
                                 {   //if month changed`
-                                    isange = true;
+                                    isChanged = true;
                                 }
 
                                 if (!System.Object.Equals(((System.Collections.IList)e.OldValue)[2], ((System.Collections.IList)e.NewValue)[2]))
                                 {   //if year changed
-                                    isange = true;
+                                    isChanged = true;
                                 }
 
                             }
                         }
 
-                        if (isange)
+                        if (isChanged)
                         {
 
                             ObservableCollection<object> day = new ObservableCollection<object>();

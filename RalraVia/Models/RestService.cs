@@ -680,7 +680,7 @@ namespace RalraVia.Models
 
         #endregion
 
-        #region MarshalSignIn Sectionss
+        #region MarshalSignIn Section
 
         /// <summary>
         /// Unlike the incident calls, this returns the server's ClsStatus as parsed. A 2xx body of

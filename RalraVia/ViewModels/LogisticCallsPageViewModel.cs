@@ -23,7 +23,7 @@ namespace RalraVia.ViewModels
         public bool _isEventSelected;
         public bool _noEventSelected;
 
-        ObservableRangeCollection<ClsLogisticCall> _callstList;
+        ObservableRangeCollection<ClsLogisticCall> _callsList;
         private readonly IRestService _restService;
         private readonly ILocalService _localService;
         public string ProfileImage { get => _profileImage; set => SetProperty(ref _profileImage, value); }
@@ -35,7 +35,7 @@ namespace RalraVia.ViewModels
         /// <summary>
         /// Stays null until a load returns at least one call.
         /// </summary>
-        public ObservableRangeCollection<ClsLogisticCall> CallsList { get { return _callstList; } set { SetProperty(ref _callstList, value); } }
+        public ObservableRangeCollection<ClsLogisticCall> CallsList { get { return _callsList; } set { SetProperty(ref _callsList, value); } }
         public DelegateCommand<ClsLogisticCall> DeleteCommand { get; set; }
         public LogisticCallsPageViewModel(INavigationService navigationService, IPageDialogService dialogService, IRestService restService, ILocalService localService) : base(navigationService, dialogService)
         {

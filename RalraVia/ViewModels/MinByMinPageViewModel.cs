@@ -78,7 +78,7 @@ namespace RalraVia.ViewModels
             }
             catch (Exception ex)
             {
-                Dictionary<string, string> attributionsList = new Dictionary<string, string>{{ nameof(MinByMinPageViewModel), "ExecuteCatrogyTappedCommand" }}; Crashes.TrackError(ex, attributionsList);
+                Dictionary<string, string> attributionsList = new Dictionary<string, string>{{ nameof(MinByMinPageViewModel), "ExecuteCategoryTappedCommand" }}; Crashes.TrackError(ex, attributionsList);
             }
         }
         public override async void OnNavigatedTo(INavigationParameters parameters)
@@ -95,8 +95,8 @@ namespace RalraVia.ViewModels
                        // page has not loaded a profile this session.
                        ProfileImage= App.MarshalPhotoUrl;
 
-                    Models.ClsStatus range = await _restService.CheckIfMarshalIsSenior(Application.Current.Properties["CPR"].ToString());
-                    if (range.Status == "Is Senior")
+                    Models.ClsStatus result = await _restService.CheckIfMarshalIsSenior(Application.Current.Properties["CPR"].ToString());
+                    if (result.Status == "Is Senior")
                     {
                         IsSenior = true;
                     }

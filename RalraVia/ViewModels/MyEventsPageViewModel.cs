@@ -77,7 +77,7 @@ namespace RalraVia.ViewModels
         DelegateCommand<ClsSignInHistory> _categoryTappedCommand;
 
         public DelegateCommand<ClsSignInHistory> CategoryTappedCommand =>
-            _categoryTappedCommand ?? (_categoryTappedCommand = new DelegateCommand<ClsSignInHistory>(ExecuteCatrogyTappedCommand));
+            _categoryTappedCommand ?? (_categoryTappedCommand = new DelegateCommand<ClsSignInHistory>(ExecuteCategoryTappedCommand));
 
         Prism.Commands.DelegateCommand _commandLogout;
 
@@ -90,7 +90,7 @@ namespace RalraVia.ViewModels
         /// <summary>
         /// Passes the tapped history entry to SignInHistoryPage under the key "category".
         /// </summary>
-        private async void ExecuteCatrogyTappedCommand(ClsSignInHistory obj)
+        private async void ExecuteCategoryTappedCommand(ClsSignInHistory obj)
         {
             try
             {
@@ -103,7 +103,7 @@ namespace RalraVia.ViewModels
             }
             catch (Exception ex)
             {
-                var properties = new Dictionary<string, string> { { "MyEventsPageViewModel", "ExecuteCatrogyTappedCommand" } };
+                var properties = new Dictionary<string, string> { { "MyEventsPageViewModel", "ExecuteCategoryTappedCommand" } };
                 Crashes.TrackError(ex, properties);
             }
         }
