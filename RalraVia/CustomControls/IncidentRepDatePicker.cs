@@ -51,14 +51,14 @@ namespace RalraVia.CustomControls
             PopulateDateCollection();
             ItemsSource = Date;
             ColumnHeaderText = Headers;
-            SelectionChanged += CustomDatePicker_SelectionChanged;
+            SelectionChanged += IncidentRepDatePicker_SelectionChanged;
             ShowFooter = false;
             ShowHeader = true;
             ShowColumnHeader = true;
 
         }
 
-        private void CustomDatePicker_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        private void IncidentRepDatePicker_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             UpdateDays(Date, e);
         }
@@ -76,7 +76,7 @@ namespace RalraVia.CustomControls
                     // Date holds three columns only after PopulateDateCollection succeeded.
                     if (Date.Count == 3)
                     {
-                        bool isange = false;
+                        bool isChanged = false;
 
                         // The first selection, with no old value, changes nothing. A day-only
                         // change also leaves the column as it is.
@@ -87,18 +87,18 @@ namespace RalraVia.CustomControls
 
                                 if (!System.Object.Equals(((System.Collections.IList)e.OldValue)[0], ((System.Collections.IList)e.NewValue)[0]))
                                 {   //if month changed`
-                                    isange = true;
+                                    isChanged = true;
                                 }
 
                                 if (!System.Object.Equals(((System.Collections.IList)e.OldValue)[2], ((System.Collections.IList)e.NewValue)[2]))
                                 {   //if year changed
-                                    isange = true;
+                                    isChanged = true;
                                 }
 
                             }
                         }
 
-                        if (isange)
+                        if (isChanged)
                         {
 
                             ObservableCollection<object> day = new ObservableCollection<object>();

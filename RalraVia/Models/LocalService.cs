@@ -18,12 +18,12 @@ namespace RalraVia.Models
         {
             try
             {
-                var users = await App.Database.GetItemsAsync<TblMarshalImage>();
+                var images = await App.Database.GetItemsAsync<TblMarshalImage>();
                 // The copy leaves img unset, so only CPR, Id and imgURL reach the caller.
-                var user = users.Where(u => u.CPR == CPR).Select(u => new TblMarshalImage { CPR = u.CPR, Id = u.Id, imgURL = u.imgURL }).SingleOrDefault();
+                var image = images.Where(i => i.CPR == CPR).Select(i => new TblMarshalImage { CPR = i.CPR, Id = i.Id, imgURL = i.imgURL }).SingleOrDefault();
 
-                if (user != null)
-                    return user;
+                if (image != null)
+                    return image;
             }
             catch (Exception ex)
             {
@@ -71,10 +71,10 @@ namespace RalraVia.Models
             try
             {
                 // Reads the whole table and filters in memory, so cost grows with the row count.
-                var users = await App.Database.GetItemsAsync<TblMarshalImage>();
-                var user = users.Where(n => n.CPR == item.CPR).SingleOrDefault();
+                var images = await App.Database.GetItemsAsync<TblMarshalImage>();
+                var image = images.Where(n => n.CPR == item.CPR).SingleOrDefault();
 
-                if (user == null)
+                if (image == null)
                 {
                     var result = await App.Database.InsertItem(item);
 

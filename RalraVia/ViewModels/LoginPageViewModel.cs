@@ -75,7 +75,7 @@ namespace RalraVia.ViewModels
 
                                 // The image row is inserted whatever the account insert returned,
                                 // and its result is not checked.
-                                var pf = await _localService.InsertMarshalImage(new Models.MarshalAppTables.TblMarshalImage()
+                                await _localService.InsertMarshalImage(new Models.MarshalAppTables.TblMarshalImage()
                                 {
                                     CPR = login.Profile.CPR,
                                     imgURL = login.Profile.PhotoUrl

@@ -386,8 +386,8 @@ namespace RalraVia.ViewModels
                     }
                     // The senior check is not null-checked. A null result throws, and the catch
                     // below then skips everything after it.
-                    ClsStatus range = await _restService.CheckIfMarshalIsSenior(Application.Current.Properties["CPR"].ToString());
-                    if(range.Status=="Is Senior")
+                    ClsStatus result = await _restService.CheckIfMarshalIsSenior(Application.Current.Properties["CPR"].ToString());
+                    if(result.Status=="Is Senior")
                     {
                         IsSenior = true;
                     }

@@ -118,8 +118,8 @@ namespace RalraVia.ViewModels
                 // parameter is applied and Call has a non-null Profile.
                 Profile = new Models.ClsMarshalProfile();
                 // With no signed-in marshal the senior check answers "Error", so IsSenior is false.
-                Models.ClsStatus range = await _restService.CheckIfMarshalIsSenior(Application.Current.Properties["CPR"]?.ToString());
-                if (range.Status == "Is Senior")
+                Models.ClsStatus result = await _restService.CheckIfMarshalIsSenior(Application.Current.Properties["CPR"]?.ToString());
+                if (result.Status == "Is Senior")
                 {
                     IsSenior = true;
                 }

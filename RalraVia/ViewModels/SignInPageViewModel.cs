@@ -152,12 +152,12 @@ namespace RalraVia.ViewModels
                     ProfileImage = App.MarshalPhotoUrl;
 
                 }
-                if (parameters["SelectedEvent"] is ClsEvents @event)
+                if (parameters["SelectedEvent"] is ClsEvents selectedEvent)
                 {
 
 
 
-                    SelectedEvent = @event;
+                    SelectedEvent = selectedEvent;
 
 
                 }

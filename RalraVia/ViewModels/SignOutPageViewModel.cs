@@ -298,20 +298,20 @@ namespace RalraVia.ViewModels
                 var question = await App.Current.MainPage.DisplayAlert("Logout", "Are you sure you want to logout?", "OK", "Cancel");
                 if (question)
                 {
-                    IEnumerable<TblUsersAccount> _users = await App.Database.GetItemsAsync<TblUsersAccount>();
+                    IEnumerable<TblUsersAccount> users = await App.Database.GetItemsAsync<TblUsersAccount>();
                     // SingleOrDefault throws if more than one row is marked LoggedIn. The catch
                     // then swallows it and no logout happens.
-                    var logedInuser = _users.Where(user => user.LoggedIn).SingleOrDefault();
-                    if (logedInuser != null)
+                    var loggedInUser = users.Where(user => user.LoggedIn).SingleOrDefault();
+                    if (loggedInUser != null)
                     {
                         // The stored CPR is cleared before the row is saved. If the save does not
                         // return 1, the user stays on this page but the CPR property is already
                         // null.
                         Xamarin.Forms.Application.Current.Properties["CPR"] = null;
-                        logedInuser.LoggedIn = false;
+                        loggedInUser.LoggedIn = false;
                         // Navigation to the login page happens only when the save reports exactly
                         // 1.
-                        if (await App.Database.SaveItemAsync(logedInuser) == 1)
+                        if (await App.Database.SaveItemAsync(loggedInUser) == 1)
                         {
                             await NavigationService.NavigateAsync("/NavigationPage/LoginPage");
                         }
