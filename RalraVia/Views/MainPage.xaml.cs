@@ -152,9 +152,9 @@ namespace RalraVia.Views
             var border = new SfBorder
             {
                 CornerRadius = new Thickness(10),
-                BorderColor = Color.FromHex("#F5F5F5"),
+                BorderColor = LightGrayBackground,
                 BorderWidth = 1,
-                BackgroundColor = Color.FromHex("#F5F5F5"),
+                BackgroundColor = LightGrayBackground,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 IsClippedToBounds = true
